@@ -120,9 +120,8 @@ public class DressModelPackInfo : ScriptableObject {
 		{
 			if (item.materialInfo.commonPropertyInfo != null)
 			{
-				string[] cpTextures = item.materialInfo.commonPropertyInfo.textures;
-				// textures is null when a property block has only colors, and enumerating it would
-				// throw.
+				// textures is null when a property block has only colors.
+				string[] cpTextures = item.materialInfo.commonPropertyInfo.textures ?? new string[0];
 				foreach (var texture in cpTextures)
 				{
 					if (!allTextures.Contains(texture))
@@ -136,7 +135,7 @@ public class DressModelPackInfo : ScriptableObject {
 			{
 				foreach (var skinInfo in item.materialInfo.skinPropertyInfos)
 				{	
-					foreach (var texture in skinInfo.textures)
+					foreach (var texture in skinInfo.textures ?? new string[0])
 					{
 						if (!allTextures.Contains(texture))
 						{

@@ -1,0 +1,99 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The start: plays the engine player's part. It builds levels 0 and 1 as the player would load
+/// them from the game's scenes, loads level 0 and runs the typed commands, one a line.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] pArgs)
+	{
+		return Run(pArgs, Console.In);
+	}
+
+	public static int Run(string[] pArgs, TextReader pInput)
+	{
+		string data = "data";
+		string assets = null;
+		int width = 1024, height = 768;
+		for (int i = 0; i + 1 < pArgs.Length; i += 2)
+		{
+			switch (pArgs[i])
+			{
+			case "--data":
+				data = pArgs[i + 1];
+				break;
+			case "--assets":
+				assets = pArgs[i + 1];
+				break;
+			case "--size":
+				string[] size = pArgs[i + 1].Split('x');
+				width = int.Parse(size[0]);
+				height = int.Parse(size[1]);
+				break;
+			default:
+				Console.Error.WriteLine("usage: player [--data DIR] [--size WxH] [--assets DIR]");
+				return 2;
+			}
+		}
+
+		data = Path.GetFullPath(data);
+		Directory.CreateDirectory(data);
+		EngineHost.Setup(assets ?? FindAssets(), data, width, height);
+		EngineHost.RegisterLevel(0, Levels.BuildExpansionLevel);
+		EngineHost.RegisterLevel(1, Levels.BuildMainLevel);
+		Application.LoadLevel(0);
+
+		string line;
+		while (!EngineHost.QuitRequested && (line = pInput.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+			{
+				continue;
+			}
+			Console.WriteLine("> " + line);
+			if (line == "quit")
+			{
+				break;
+			}
+			try
+			{
+				Commands.Run(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("command failed: " + e);
+			}
+		}
+		if (EngineHost.QuitRequested)
+		{
+			Console.WriteLine("application quit");
+		}
+		return 0;
+	}
+
+	static string FindAssets()
+	{
+		foreach (string start in new[] { AppDomain.CurrentDomain.BaseDirectory, Environment.CurrentDirectory })
+		{
+			for (DirectoryInfo dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+			{
+				string assets = Path.Combine(dir.FullName, "Assets");
+				if (Directory.Exists(Path.Combine(assets, "Resources")))
+				{
+					return assets;
+				}
+			}
+		}
+		throw new DirectoryNotFoundException("no Assets folder above " + Environment.CurrentDirectory);
+	}
+
+	public static float Number(string pText)
+	{
+		return float.Parse(pText, CultureInfo.InvariantCulture);
+	}
+}

@@ -1,0 +1,5 @@
+public enum GameDressEffectType
+{
+	Suit,
+	Dressed
+}

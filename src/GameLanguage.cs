@@ -1,0 +1,7 @@
+public enum GameLanguage
+{
+	English,
+	ChineseSimplified,
+	Japanese,
+	Korean
+}

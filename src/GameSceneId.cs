@@ -1,0 +1,10 @@
+public enum GameSceneId
+{
+	None,
+	Splash,
+	Main,
+	Dress,
+	Store,
+	ImagePhoto,
+	CameraPhoto
+}

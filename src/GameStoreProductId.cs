@@ -1,0 +1,10 @@
+public enum GameStoreProductId
+{
+	All,
+	Casual,
+	Fashion,
+	Fairytale,
+	Wedding,
+	Fun,
+	Uniform
+}

@@ -1,0 +1,7 @@
+public enum GameUIPanelStatus
+{
+	Hide,
+	Appear,
+	Show,
+	Disappear
+}
