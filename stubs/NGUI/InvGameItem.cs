@@ -1,0 +1,57 @@
+// Stand-in for NGUI's inventory example InvGameItem (replacement): one item owned: its base item, quality and level.
+public class InvGameItem
+{
+	/// <summary>Twelve qualities, worst first.</summary>
+	public enum Quality
+	{
+		Broken,
+		Cursed,
+		Damaged,
+		Worn,
+		Sturdy,
+		Polished,
+		Improved,
+		Crafted,
+		Superior,
+		Enchanted,
+		Epic,
+		Legendary,
+	}
+
+	int mBaseItemID;
+	InvBaseItem mBaseItem;
+
+	public Quality quality = Quality.Sturdy;
+	public int itemLevel = 1;
+
+	public InvGameItem(int id)
+	{
+		mBaseItemID = id;
+	}
+
+	public InvGameItem(int id, InvBaseItem baseItem)
+	{
+		mBaseItemID = id;
+		mBaseItem = baseItem;
+	}
+
+	public int baseItemID
+	{
+		get { return mBaseItemID; }
+	}
+
+	/// <summary>The given base item, else the one the database has under the ID.</summary>
+	public InvBaseItem baseItem
+	{
+		get
+		{
+			if (mBaseItem == null) mBaseItem = InvDatabase.FindByID(mBaseItemID);
+			return mBaseItem;
+		}
+	}
+
+	public string name
+	{
+		get { return baseItem != null ? quality + " " + baseItem.name : null; }
+	}
+}

@@ -1,0 +1,196 @@
+// Stand-in for the engine's Animation (UnityEngine): plays its clips' states with game time (no curves are applied) and sends their events.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animation : Behaviour, IEnumerable
+	{
+		// The default clip (played by Play() and, with playAutomatically, on the first frame).
+		public AnimationClip clip;
+		// The clips, each giving a state of the clip's name.
+		public AnimationClip[] animations = new AnimationClip[0];
+		public bool playAutomatically = true;
+		public WrapMode wrapMode = WrapMode.Default;
+
+		private List<AnimationState> mStates;
+		private bool mStarted;
+
+		private List<AnimationState> States
+		{
+			get
+			{
+				if (mStates == null)
+				{
+					mStates = new List<AnimationState>();
+					if (animations != null)
+					{
+						foreach (AnimationClip c in animations)
+						{
+							if (c != null && FindState(mStates, c.name) == null) mStates.Add(new AnimationState(this, c, c.name));
+						}
+					}
+					if (clip != null && FindState(mStates, clip.name) == null) mStates.Add(new AnimationState(this, clip, clip.name));
+				}
+				return mStates;
+			}
+		}
+
+		private static AnimationState FindState(List<AnimationState> states, string stateName)
+		{
+			foreach (AnimationState s in states)
+			{
+				if (s.name == stateName) return s;
+			}
+			return null;
+		}
+
+		// The state of that name, or null.
+		public AnimationState this[string name]
+		{
+			get
+			{
+				return name != null ? FindState(States, name) : null;
+			}
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState s in States)
+				{
+					if (s.enabled) return true;
+				}
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState s = this[name];
+			return s != null && s.enabled;
+		}
+
+		// Starts the state at full weight (from its current time, so a playing state goes on) and
+		// stops and rewinds the others of its layer.
+		public bool Play(string animation)
+		{
+			mStarted = true;
+			AnimationState target = this[animation];
+			if (target == null)
+			{
+				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+				return false;
+			}
+			foreach (AnimationState s in States)
+			{
+				if (s != target && s.layer == target.layer) s.StopState();
+			}
+			target.FadeTo(1f, 0f, false);
+			target.Start();
+			return true;
+		}
+
+		public void CrossFade(string animation)
+		{
+			CrossFade(animation, 0.3f);
+		}
+
+		// Fades the state in and the others of its layer out (stopping them) over fadeLength seconds.
+		public void CrossFade(string animation, float fadeLength)
+		{
+			mStarted = true;
+			AnimationState target = this[animation];
+			if (target == null)
+			{
+				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+				return;
+			}
+			foreach (AnimationState s in States)
+			{
+				if (s != target && s.layer == target.layer && s.enabled) s.FadeTo(0f, fadeLength, true);
+			}
+			if (!target.enabled) target.weight = 0f;
+			target.Start();
+			target.FadeTo(1f, fadeLength, false);
+		}
+
+		// Fades the state's weight to targetWeight over fadeLength seconds, leaving the others.
+		public void Blend(string animation, float targetWeight, float fadeLength)
+		{
+			mStarted = true;
+			AnimationState target = this[animation];
+			if (target == null) return;
+			if (!target.enabled) target.weight = 0f;
+			target.Start();
+			target.FadeTo(targetWeight, fadeLength, false);
+		}
+
+		public void Blend(string animation)
+		{
+			Blend(animation, 1f, 0.3f);
+		}
+
+		// Stops and rewinds every state.
+		public void Stop()
+		{
+			mStarted = true;
+			foreach (AnimationState s in States) s.StopState();
+		}
+
+		public void Stop(string name)
+		{
+			mStarted = true;
+			AnimationState s = this[name];
+			if (s != null) s.StopState();
+		}
+
+		// Adds (or replaces) the state newName playing the clip.
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clip == null) return;
+			AnimationState old = this[newName];
+			if (old != null) States.Remove(old);
+			States.Add(new AnimationState(this, clip, newName));
+		}
+
+		public AnimationClip GetClip(string name)
+		{
+			AnimationState s = this[name];
+			return s != null ? s.clip : null;
+		}
+
+		// The states, in order.
+		public IEnumerator GetEnumerator()
+		{
+			return new List<AnimationState>(States).GetEnumerator();
+		}
+
+		internal void SendEvent(AnimationEvent e)
+		{
+			if (!string.IsNullOrEmpty(e.stringParameter))
+			{
+				gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+			}
+			else
+			{
+				gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		internal override void OnEngineFrame()
+		{
+			if (!mStarted)
+			{
+				mStarted = true;
+				if (playAutomatically && clip != null) Play(clip.name);
+			}
+			float dt = Time.deltaTime;
+			foreach (AnimationState s in new List<AnimationState>(States))
+			{
+				s.Advance(dt);
+			}
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for the engine's KeyCode (UnityEngine): the keys the scripts read (Escape is the device's back key).
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27,
+	}
+}
