@@ -113,7 +113,7 @@ public static class Commands
 		Transform trans = pObject.transform;
 		Console.WriteLine(pObject.name + ": active " + pObject.activeInHierarchy + ", position " + trans.position
 			+ ", rotation " + trans.eulerAngles + ", scale " + trans.localScale);
-		UISprite sprite = pObject.GetComponent<UISprite>();
+		UISprite sprite = pObject.GetComponentInChildren<UISprite>();
 		if (sprite != null)
 		{
 			Console.WriteLine("  sprite " + sprite.spriteName);
@@ -123,15 +123,15 @@ public static class Commands
 		{
 			Console.WriteLine("  label \"" + label.text + "\"");
 		}
-		UITexture texture = pObject.GetComponent<UITexture>();
+		UITexture texture = pObject.GetComponentInChildren<UITexture>();
 		if (texture != null)
 		{
 			Console.WriteLine("  texture " + (texture.mainTexture != null ? texture.mainTexture.name : "none"));
 		}
-		UIWidget widget = pObject.GetComponent<UIWidget>();
+		UIWidget widget = pObject.GetComponentInChildren<UIWidget>();
 		if (widget != null)
 		{
-			Console.WriteLine("  alpha " + widget.color.a);
+			Console.WriteLine("  alpha " + widget.finalAlpha);
 		}
 	}
 }

@@ -68,13 +68,15 @@ public static class Levels
 
 		GameObject effect = Child(characterRoot, "Scene_Character_ParticleEffect", 0);
 		effect.tag = "Scene_Character_ParticleEffect";
-		effect.AddComponent<ParticleSystem>();
+		effect.AddComponent<ParticleSystem>().playOnAwake = false;
 		effect.AddComponent<AudioSource>();
 
 		Camera uiCamera = new GameObject("UI Camera").AddComponent<Camera>();
 		uiCamera.gameObject.layer = UILayer;
 		uiCamera.orthographic = true;
 		uiCamera.orthographicSize = Screen.height / 2f;
+		uiCamera.nearClipPlane = -10f;
+		uiCamera.farClipPlane = 10f;
 		uiCamera.cullingMask = 1 << UILayer;
 		uiCamera.depth = 1f;
 		GameObject popupRoot = Child(uiCamera.gameObject, "UIPopup_Root", UILayer);

@@ -9,6 +9,8 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
+	const string Usage = "usage: player [--data DIR] [--size WxH] [--assets DIR] [--example]";
+
 	public static int Main(string[] pArgs)
 	{
 		return Run(pArgs, Console.In);
@@ -19,32 +21,50 @@ public static class Program
 		string data = "data";
 		string assets = null;
 		int width = 1024, height = 768;
-		for (int i = 0; i + 1 < pArgs.Length; i += 2)
+		bool example = false;
+		for (int i = 0; i < pArgs.Length; ++i)
 		{
+			string value = (i + 1 < pArgs.Length) ? pArgs[i + 1] : null;
 			switch (pArgs[i])
 			{
+			case "--example":
+				example = true;
+				continue;
 			case "--data":
-				data = pArgs[i + 1];
+				data = value;
 				break;
 			case "--assets":
-				assets = pArgs[i + 1];
+				assets = value;
 				break;
 			case "--size":
-				string[] size = pArgs[i + 1].Split('x');
+				string[] size = (value ?? "").Split('x');
 				width = int.Parse(size[0]);
 				height = int.Parse(size[1]);
 				break;
 			default:
-				Console.Error.WriteLine("usage: player [--data DIR] [--size WxH] [--assets DIR]");
+				value = null;
+				break;
+			}
+			if (value == null)
+			{
+				Console.Error.WriteLine(Usage);
 				return 2;
 			}
+			++i;
 		}
 
 		data = Path.GetFullPath(data);
 		Directory.CreateDirectory(data);
 		EngineHost.Setup(assets ?? FindAssets(), data, width, height);
-		EngineHost.RegisterLevel(0, Levels.BuildExpansionLevel);
-		EngineHost.RegisterLevel(1, Levels.BuildMainLevel);
+		if (example)
+		{
+			EngineHost.RegisterLevel(0, SampleLevel.Build);
+		}
+		else
+		{
+			EngineHost.RegisterLevel(0, Levels.BuildExpansionLevel);
+			EngineHost.RegisterLevel(1, Levels.BuildMainLevel);
+		}
 		Application.LoadLevel(0);
 
 		string line;

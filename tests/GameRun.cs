@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Runs the start as a child process with a command script and a data folder, and gives back
@@ -15,10 +16,17 @@ public static class GameRun
 		return path;
 	}
 
+	public static readonly string Assets = RepoAssets();
+
+	static string RepoAssets([CallerFilePath] string pThisFile = "")
+	{
+		return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(pThisFile)), "Assets");
+	}
+
 	public static string Start(string pScript, string pData, string pLang = "C", string pExtraArgs = "")
 	{
 		string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "player.exe");
-		ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" --data \"" + pData + "\" " + pExtraArgs);
+		ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" --data \"" + pData + "\" --assets \"" + Assets + "\" " + pExtraArgs);
 		info.UseShellExecute = false;
 		info.RedirectStandardInput = true;
 		info.RedirectStandardOutput = true;

@@ -8,8 +8,11 @@ namespace UnityEngine
 	{
 		// The default clip (played by Play() and, with playAutomatically, on the first frame).
 		public AnimationClip clip;
-		// The clips, each giving a state of the clip's name.
+		// The clips, each giving a state named by mAnimationNames (the clip's name where that is
+		// missing or empty).
 		public AnimationClip[] animations = new AnimationClip[0];
+		[SerializeField]
+		private string[] mAnimationNames = new string[0];
 		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
 
@@ -25,9 +28,13 @@ namespace UnityEngine
 					mStates = new List<AnimationState>();
 					if (animations != null)
 					{
-						foreach (AnimationClip c in animations)
+						for (int i = 0; i < animations.Length; i++)
 						{
-							if (c != null && FindState(mStates, c.name) == null) mStates.Add(new AnimationState(this, c, c.name));
+							AnimationClip c = animations[i];
+							if (c == null) continue;
+							string stateName = mAnimationNames != null && i < mAnimationNames.Length && !string.IsNullOrEmpty(mAnimationNames[i])
+								? mAnimationNames[i] : c.name;
+							if (FindState(mStates, stateName) == null) mStates.Add(new AnimationState(this, c, stateName));
 						}
 					}
 					if (clip != null && FindState(mStates, clip.name) == null) mStates.Add(new AnimationState(this, clip, clip.name));
@@ -146,13 +153,28 @@ namespace UnityEngine
 			if (s != null) s.StopState();
 		}
 
-		// Adds (or replaces) the state newName playing the clip.
+		// Adds (or replaces) the state newName playing the clip; the clip is kept with the others, so
+		// Instantiate copies it.
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip == null) return;
 			AnimationState old = this[newName];
 			if (old != null) States.Remove(old);
 			States.Add(new AnimationState(this, clip, newName));
+			List<AnimationClip> clips = new List<AnimationClip>();
+			List<string> names = new List<string>();
+			for (int i = 0; animations != null && i < animations.Length; i++)
+			{
+				string stateName = mAnimationNames != null && i < mAnimationNames.Length ? mAnimationNames[i] : null;
+				string shown = !string.IsNullOrEmpty(stateName) ? stateName : (animations[i] != null ? animations[i].name : null);
+				if (shown == newName) continue;
+				clips.Add(animations[i]);
+				names.Add(stateName);
+			}
+			clips.Add(clip);
+			names.Add(newName);
+			animations = clips.ToArray();
+			mAnimationNames = names.ToArray();
 		}
 
 		public AnimationClip GetClip(string name)

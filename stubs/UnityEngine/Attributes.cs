@@ -1,4 +1,4 @@
-// Stand-in for the engine's script attributes (UnityEngine): AddComponentMenu, RequireComponent, ExecuteInEditMode, SerializeField, HideInInspector.
+// Stand-in for the engine's script attributes (UnityEngine): AddComponentMenu, RequireComponent, ExecuteInEditMode, SerializeField.
 using System;
 
 namespace UnityEngine
@@ -30,11 +30,6 @@ namespace UnityEngine
 	// Marks a non-public field as kept by the engine (copied by Instantiate, set by the asset loader).
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
 	{
 	}
 }

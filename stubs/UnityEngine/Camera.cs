@@ -12,8 +12,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public int cullingMask = -1;
 		public float depth;
-		// Normalised viewport rectangle on the screen (or on the target texture).
-		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
 		[SerializeField]
 		private RenderTexture mTargetTexture;
@@ -52,13 +50,14 @@ namespace UnityEngine
 			set { mTargetTexture = value; }
 		}
 
+		// The whole screen (or the whole target texture).
 		private Rect pixelRect
 		{
 			get
 			{
-				float w = mTargetTexture != null ? mTargetTexture.width : Screen.width;
-				float h = mTargetTexture != null ? mTargetTexture.height : Screen.height;
-				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
+				return mTargetTexture != null
+					? new Rect(0f, 0f, mTargetTexture.width, mTargetTexture.height)
+					: new Rect(0f, 0f, Screen.width, Screen.height);
 			}
 		}
 

@@ -53,7 +53,7 @@ namespace UnityEngine
 			sPosts.Add(action);
 		}
 
-		// Input.GetKeyDown/GetKeyUp(key) are true during the next frame.
+		// Input.GetKeyUp(key) is true during the next frame.
 		public static void PressKey(KeyCode key)
 		{
 			Input.Press(key);

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Input (UnityEngine): keys pressed through EngineHost.PressKey (down and up in the same frame), device orientation.
+// Stand-in for the engine's Input (UnityEngine): keys pressed through EngineHost.PressKey (released during the next frame), device orientation.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,11 +11,6 @@ namespace UnityEngine
 		public static DeviceOrientation deviceOrientation
 		{
 			get { return Screen.width >= Screen.height ? DeviceOrientation.LandscapeLeft : DeviceOrientation.Portrait; }
-		}
-
-		public static bool GetKeyDown(KeyCode key)
-		{
-			return sThisFrame.Contains(key);
 		}
 
 		public static bool GetKeyUp(KeyCode key)

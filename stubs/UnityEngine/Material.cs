@@ -54,7 +54,7 @@ namespace UnityEngine
 			mColors[propertyName] = value;
 		}
 
-		public Color GetColor(string propertyName)
+		private Color GetColor(string propertyName)
 		{
 			Color c;
 			return mColors.TryGetValue(propertyName, out c) ? c : Color.white;
@@ -65,7 +65,7 @@ namespace UnityEngine
 			mTextures[propertyName] = value;
 		}
 
-		public Texture GetTexture(string propertyName)
+		private Texture GetTexture(string propertyName)
 		{
 			Texture t;
 			return mTextures.TryGetValue(propertyName, out t) ? t : null;

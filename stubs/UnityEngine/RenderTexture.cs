@@ -32,12 +32,6 @@ namespace UnityEngine
 			get { return mHeight; }
 		}
 
-		public int depth
-		{
-			get { return mDepth; }
-			set { mDepth = value; }
-		}
-
 		// Frees the pixels; they come back blank on next use.
 		public void Release()
 		{
