@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class Animation : Behaviour, IEnumerable
 	{
-		// The default clip (played by Play() and, with playAutomatically, on the first frame).
+		// The default clip (with playAutomatically, played on the first frame).
 		public AnimationClip clip;
 		// The clips, each giving a state named by mAnimationNames (the clip's name where that is
 		// missing or empty).
@@ -17,14 +17,19 @@ namespace UnityEngine
 		public WrapMode wrapMode = WrapMode.Default;
 
 		private List<AnimationState> mStates;
+		// What mStates was built from: the states are rebuilt when the fields are set anew.
+		private AnimationClip[] mBuiltAnimations;
+		private AnimationClip mBuiltClip;
 		private bool mStarted;
 
 		private List<AnimationState> States
 		{
 			get
 			{
-				if (mStates == null)
+				if (mStates == null || !ReferenceEquals(mBuiltAnimations, animations) || !ReferenceEquals(mBuiltClip, clip))
 				{
+					mBuiltAnimations = animations;
+					mBuiltClip = clip;
 					mStates = new List<AnimationState>();
 					if (animations != null)
 					{
@@ -175,6 +180,7 @@ namespace UnityEngine
 			names.Add(newName);
 			animations = clips.ToArray();
 			mAnimationNames = names.ToArray();
+			mBuiltAnimations = animations;
 		}
 
 		public AnimationClip GetClip(string name)

@@ -39,7 +39,7 @@ namespace UnityEngine
 
 		private bool HasAlpha
 		{
-			get { return mFormat != TextureFormat.RGB24 && mFormat != TextureFormat.RGB565; }
+			get { return mFormat != TextureFormat.RGB24; }
 		}
 
 		private Color Blank
