@@ -113,8 +113,7 @@ public static class Commands
 		Transform trans = pObject.transform;
 		Console.WriteLine(pObject.name + ": active " + pObject.activeInHierarchy + ", position " + trans.position
 			+ ", rotation " + trans.eulerAngles + ", scale " + trans.localScale);
-		UISprite sprite = pObject.GetComponentInChildren<UISprite>();
-		if (sprite != null)
+		foreach (UISprite sprite in pObject.GetComponentsInChildren<UISprite>())
 		{
 			Console.WriteLine("  sprite " + sprite.spriteName);
 		}
@@ -132,6 +131,22 @@ public static class Commands
 		if (widget != null)
 		{
 			Console.WriteLine("  alpha " + widget.finalAlpha);
+		}
+		Animation animation = pObject.GetComponent<Animation>();
+		if (animation != null)
+		{
+			foreach (AnimationState state in animation)
+			{
+				if (state.enabled)
+				{
+					Console.WriteLine("  animation " + state.name);
+				}
+			}
+		}
+		ParticleSystem particles = pObject.GetComponent<ParticleSystem>();
+		if (particles != null)
+		{
+			Console.WriteLine("  particles " + (particles.isPlaying ? "playing" : "stopped"));
 		}
 	}
 }

@@ -17,7 +17,7 @@ public static class Levels
 	static readonly string[] ClipNames = {
 		"daiji_01", "daiji_02", "daiji_03", "daiji_04", "daiji_05", "daiji_06", "daiji_07", "daiji_08",
 		"daiji_09", "daiji_10", "daiji_11", "daiji_12", "daiji_13",
-		"daiji_bag_01", "daiji_bag_02", "daiji_bag_03", "daiji_bag_04" };
+		"daiji_bag_01", "daiji_bag_02", "daiji_bag_03", "daiji_bag_04", "daiji_dress_01", "daiji_dress_02", "tiptoe_01" };
 
 	public static void BuildExpansionLevel()
 	{

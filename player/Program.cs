@@ -13,6 +13,7 @@ public static class Program
 
 	public static int Main(string[] pArgs)
 	{
+		Console.OutputEncoding = new System.Text.UTF8Encoding(false);
 		return Run(pArgs, Console.In);
 	}
 
