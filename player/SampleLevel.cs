@@ -24,6 +24,7 @@ public static class SampleLevel
 		uiCamera.gameObject.layer = UILayer;
 		uiCamera.orthographic = true;
 		uiCamera.orthographicSize = Screen.height / 2f;
+		uiCamera.nearClipPlane = -10f;
 		uiCamera.cullingMask = 1 << UILayer;
 		uiCamera.depth = 1f;
 
