@@ -125,12 +125,16 @@ public static class Commands
 		UITexture texture = pObject.GetComponentInChildren<UITexture>();
 		if (texture != null)
 		{
-			Console.WriteLine("  texture " + (texture.mainTexture != null ? texture.mainTexture.name : "none"));
+			Console.WriteLine("  texture " + (texture.mainTexture != null ? texture.mainTexture.name + " " + texture.mainTexture.width + "x" + texture.mainTexture.height : "none"));
 		}
 		UIWidget widget = pObject.GetComponentInChildren<UIWidget>();
 		if (widget != null)
 		{
 			Console.WriteLine("  alpha " + widget.finalAlpha);
+		}
+		foreach (ParticleSystem particles in pObject.GetComponentsInChildren<ParticleSystem>())
+		{
+			Console.WriteLine("  particles " + particles.name + (particles.isPlaying ? " playing" : " stopped"));
 		}
 		Animation animation = pObject.GetComponent<Animation>();
 		if (animation != null)
@@ -142,11 +146,6 @@ public static class Commands
 					Console.WriteLine("  animation " + state.name);
 				}
 			}
-		}
-		ParticleSystem particles = pObject.GetComponent<ParticleSystem>();
-		if (particles != null)
-		{
-			Console.WriteLine("  particles " + (particles.isPlaying ? "playing" : "stopped"));
 		}
 	}
 }
