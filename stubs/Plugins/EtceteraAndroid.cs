@@ -109,6 +109,12 @@ public static class EtceteraAndroid {
 			return;
 		}
 		string lPath = string.IsNullOrEmpty(pPathOrCancel) ? string.Empty : Path.GetFullPath(pPathOrCancel);
+		// The picker hands over only an image it could read; a missing or unreadable file ends it as cancelled.
+		if (!File.Exists(lPath) || !new Texture2D(2, 2).LoadImage(File.ReadAllBytes(lPath))) {
+			PluginLog.Line("[Album] no readable image at " + lPath + ", cancelled");
+			EngineHost.Post(EtceteraAndroidManager.RaiseAlbumChooserCancelled);
+			return;
+		}
 		PluginLog.Line("[Album] picked " + lPath);
 		EngineHost.Post(() => EtceteraAndroidManager.RaiseAlbumChooserPathSucceeded(lPath));
 	}
