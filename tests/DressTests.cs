@@ -27,24 +27,6 @@ public class DressTests
 		return "click " + pCategory + ";wait 1;click " + pIcon + ";wait 3;";
 	}
 
-	static void InOrder(string pOutput, params string[] pLines)
-	{
-		int at = 0;
-		foreach (string line in pLines)
-		{
-			int found = pOutput.IndexOf(line, at);
-			Assert.True(found >= 0, "missing, or out of order: " + line + "\n" + pOutput);
-			at = found + line.Length;
-		}
-	}
-
-	static string After(string pOutput, string pMarker)
-	{
-		int at = pOutput.IndexOf(pMarker);
-		Assert.True(at >= 0, "missing: " + pMarker + "\n" + pOutput);
-		return pOutput.Substring(at);
-	}
-
 	// Job 4.
 	[Fact]
 	public void CategoriesOpenAndCloseTheIconPanel()
@@ -54,7 +36,7 @@ public class DressTests
 			+ "click " + Top + ";wait 1;show " + Top + ";click " + Tshirt + ";wait 2;"
 			+ "click " + Skins + ";wait 1;list;show " + Skins + ";wait 6;show " + Skins + ";"
 			+ "click " + Top + ";wait 1;tap 600 400;wait 1;show " + Top + ";click " + Tshirt + ";wait 2", GameRun.NewDataFolder());
-		InOrder(output, "> show " + Top, "sprite btn_fenlei_8_s",
+		GameRun.InOrder(output, "> show " + Top, "sprite btn_fenlei_8_s",
 			"> list", TopBasic, Tshirt, Hoodie, "> show " + Hoodie, "sprite icon_top_hoodie", "sprite icon_lock",
 			"> show " + Top, "sprite btn_fenlei_8\n",
 			"> list", "skin_01", "skin_02", "> show " + Skins, "sprite btn_fenlei_12_s", "> show " + Skins, "sprite btn_fenlei_12\n",
@@ -69,7 +51,7 @@ public class DressTests
 	{
 		string output = GameRun.Start(ToDress + "click " + Top + ";wait 1;click " + Tshirt + ";wait 1;show top_tshirt;show " + Tshirt + ";"
 			+ "click " + Tshirt + ";wait 2;show " + Tshirt, GameRun.NewDataFolder());
-		InOrder(output, "add dress item:shoe_basic", "> click " + Tshirt,
+		GameRun.InOrder(output, "add dress item:shoe_basic", "> click " + Tshirt,
 			"remove dress item:top_basic", "top_tshirt, model - top_tshirt_mesh, in file - basic_01_models", "add dress item:top_tshirt",
 			"> show top_tshirt", "top_tshirt: active True", "particles dress_flash_effect(Clone) playing",
 			"> show " + Tshirt, "sprite icon_select",
@@ -82,13 +64,13 @@ public class DressTests
 	{
 		string output = GameRun.Start(ToDress + Dress(SummerDress, Dresses) + "click " + Skins + ";wait 1;click skin_02;wait 2;show skin_01;show skin_02;"
 			+ "click skin_02;wait 2", GameRun.NewDataFolder());
-		string switched = After(output, "> click skin_02");
-		InOrder(switched, "switch dress item skin: body_basic --> skin_02", "switch dress item skin: face_basic --> skin_02",
+		string switched = GameRun.After(output, "click skin_02");
+		GameRun.InOrder(switched, "switch dress item skin: body_basic --> skin_02", "switch dress item skin: face_basic --> skin_02",
 			"switch dress item skin: dress_summer --> skin_02",
 			"> show skin_01", "sprite icon_skin_01\n  alpha", "> show skin_02", "sprite icon_skin_02\n  sprite icon_select");
 		// Items without skins keep their material, and the current skin again changes nothing.
 		Assert.DoesNotContain("hair_basic -->", switched);
-		Assert.DoesNotContain("switch dress item skin", After(switched, "> show skin_02"));
+		Assert.DoesNotContain("switch dress item skin", GameRun.After(switched, "show skin_02"));
 	}
 
 	// Job 7.
@@ -98,7 +80,7 @@ public class DressTests
 		string output = GameRun.Start(ToDress + "drag 500 400 600 400;wait 1;show Character;"
 			+ "pinch 500 400 100;wait 1;show Scene_Content_Root;drag2 500 400 500 300;wait 1;show Scene_Content_Root;"
 			+ "pinch 500 400 1000;wait 1;show Scene_Content_Root;pinch 500 400 -1000;wait 1;show Scene_Content_Root", GameRun.NewDataFolder());
-		InOrder(output, "Character: active True, position (0.0, 0.0, 0.0), rotation (0.0, 260.0, 0.0)",
+		GameRun.InOrder(output, "Character: active True, position (0.0, 0.0, 0.0), rotation (0.0, 260.0, 0.0)",
 			"Scene_Content_Root: active True, position (0.0, -0.9, 0.0), rotation (0.0, 0.0, 0.0), scale (1.8, 1.8, 1.8)",
 			"Scene_Content_Root: active True, position (0.0, -1.6, 0.0), rotation (0.0, 0.0, 0.0), scale (1.8, 1.8, 1.8)",
 			"scale (3.5, 3.5, 3.5)", "Scene_Content_Root: active True, position (0.0, 0.0, 0.0), rotation (0.0, 0.0, 0.0), scale (1.0, 1.0, 1.0)");
@@ -114,7 +96,7 @@ public class DressTests
 			+ "click Hud_Store;wait 5;click Store_Back;wait 5;" + Dress(Hoodie, Top) + "wait 2;click Store_Back;wait 5;"
 			+ "click Hud_PhotoImage;wait 5;back;wait 5;click Hud_PhotoCamera;wait 5;back;wait 5;"
 			+ "click Hud_Main;wait 5;click Button_Start;wait 5;back;wait 5;list", GameRun.NewDataFolder());
-		InOrder(output, "> click Hud_Facebook", "ParentalGateClosed: True", "[WebView] https://www.facebook.com/exampleapp",
+		GameRun.InOrder(output, "> click Hud_Facebook", "ParentalGateClosed: True", "[WebView] https://www.facebook.com/exampleapp",
 			"> click Hud_Twitter", "ParentalGateClosed: True", "[WebView] https://twitter.com/exampleapp",
 			"> click Hud_MoreGames", "[WebView] https://play.google.com/store/apps/developer",
 			"> show Hud_Music", "sprite btn_music_off",
@@ -135,15 +117,15 @@ public class DressTests
 	public void CoppaAndTheLocaleFilterTheSocialButtons()
 	{
 		const string script = ToDress + "click Hud_Option;wait 1;list";
-		string us = After(GameRun.Start(script, GameRun.NewDataFolder(), "en_US.UTF-8"), "> list");
+		string us = GameRun.After(GameRun.Start(script, GameRun.NewDataFolder(), "en_US.UTF-8"), "list");
 		Assert.Contains("Hud_MoreGames", us);
 		foreach (string hidden in new[] { "Hud_Contest", "Hud_Facebook", "Hud_Twitter", "Hud_SinaWeibo" })
 		{
 			Assert.DoesNotContain(hidden, us);
 		}
 
-		string chinese = After(GameRun.Start(script, GameRun.NewDataFolder(), "zh_CN.UTF-8"), "> list");
-		InOrder(chinese, "Hud_Contest", "Hud_MoreGames", "Hud_SinaWeibo [Info_SinaWeibo]");
+		string chinese = GameRun.After(GameRun.Start(script, GameRun.NewDataFolder(), "zh_CN.UTF-8"), "list");
+		GameRun.InOrder(chinese, "Hud_Contest", "Hud_MoreGames", "Hud_SinaWeibo [Info_SinaWeibo]");
 		Assert.DoesNotContain("Hud_Facebook", chinese);
 		Assert.DoesNotContain("Hud_Twitter", chinese);
 	}
@@ -155,12 +137,12 @@ public class DressTests
 		string output = GameRun.Start(ToDress + Dress(Glasses, GlassesCategory) + Dress(SummerDress, Dresses) + "click " + SummerDress + ";wait 3",
 			GameRun.NewDataFolder());
 		// Glasses share the face's slot on another layer: nothing comes off.
-		string glasses = After(output, "> click " + Glasses);
+		string glasses = GameRun.After(output, "click " + Glasses);
 		glasses = glasses.Substring(0, glasses.IndexOf("> click " + Dresses));
 		Assert.Contains("add dress item:glasses_round", glasses);
 		Assert.DoesNotContain("remove dress item", glasses);
 		// A dress covers the top and bottom slots, and undressing it refills both.
-		InOrder(output, "> click " + SummerDress, "remove dress item:top_basic", "remove dress item:bottom_basic", "add dress item:dress_summer",
+		GameRun.InOrder(output, "> click " + SummerDress, "remove dress item:top_basic", "remove dress item:bottom_basic", "add dress item:dress_summer",
 			"> click " + SummerDress, "remove dress item:dress_summer", "add dress item:top_basic", "add dress item:bottom_basic");
 		Assert.DoesNotContain("remove dress item:face_basic", output);
 	}
@@ -171,7 +153,7 @@ public class DressTests
 		string output = GameRun.Start(ToDress + Dress(Tshirt, Top) + "show Scene_Character_ParticleEffect;"
 			+ Dress(Jeans, Bottom) + "show Scene_Character_ParticleEffect;click " + Jeans + ";wait 1;show Scene_Character_ParticleEffect",
 			GameRun.NewDataFolder());
-		InOrder(output, "add dress item:top_tshirt", "> show Scene_Character_ParticleEffect", "particles Scene_Character_ParticleEffect stopped",
+		GameRun.InOrder(output, "add dress item:top_tshirt", "> show Scene_Character_ParticleEffect", "particles Scene_Character_ParticleEffect stopped",
 			"add dress item:bottom_jeans", "> show Scene_Character_ParticleEffect", "particles Scene_Character_ParticleEffect playing",
 			"remove dress item:bottom_jeans", "> show Scene_Character_ParticleEffect", "particles Scene_Character_ParticleEffect stopped");
 	}
@@ -184,7 +166,7 @@ public class DressTests
 	{
 		string output = GameRun.Start(ToDress + Dress(Handbag, Bags) + "show Character;" + Dress(PartyDress, Dresses) + "show Character;"
 			+ Dress(Heels, Shoes) + "show Character;show Shadow;click " + Heels + ";wait 3;show Character;show Shadow", GameRun.NewDataFolder());
-		InOrder(output, "> show Character", "animation daiji_bag_0",
+		GameRun.InOrder(output, "> show Character", "animation daiji_bag_0",
 			"add dress item:dress_party", "Warning: remove daiji_dress_01", "Warning: remove daiji_dress_02", "> show Character", "animation daiji_01\n>",
 			"add dress item:shoe_heels", "> show Character", "Character: active True, position (0.0, 0.6, 0.0)", "animation daiji_01\n  animation tiptoe_01",
 			"Shadow: active True, position (0.0, 0.1, 0.0)",
@@ -203,7 +185,7 @@ public class DressTests
 		File.WriteAllText(prefs, "i\trecord_version\t2\ns\tnew_unlock_flag_basic_01\tQAA=\ns\tnew_unlock_flag_casual_01\tAQ==\n");
 		string output = GameRun.Start(ToDress + "click " + Top + ";wait 1;show " + Tshirt + ";show " + Hoodie + ";click " + Tshirt + ";wait 2;show " + Tshirt,
 			data);
-		InOrder(output, "> show " + Tshirt, "sprite icon_top_tshirt\n  sprite icon_new",
+		GameRun.InOrder(output, "> show " + Tshirt, "sprite icon_top_tshirt\n  sprite icon_new",
 			"> show " + Hoodie, "sprite icon_top_hoodie\n  sprite icon_lock\n  alpha",
 			"add dress item:top_tshirt", "> show " + Tshirt, "sprite icon_top_tshirt\n  sprite icon_select\n  alpha");
 		Assert.Contains("new_unlock_flag_basic_01\tAAA=", File.ReadAllText(prefs));
@@ -216,12 +198,12 @@ public class DressTests
 		string data = GameRun.NewDataFolder();
 		const string hints = "show UISprite Gesture Icon - drag;show UISprite Gesture Icon - pinch;";
 		string first = GameRun.Start(ToDress + hints + "drag 500 400 600 400;wait 1;" + hints, data);
-		InOrder(first, "> show UISprite Gesture Icon - drag", "sprite drag", "> show UISprite Gesture Icon - pinch", "sprite pinch",
+		GameRun.InOrder(first, "> show UISprite Gesture Icon - drag", "sprite drag", "> show UISprite Gesture Icon - pinch", "sprite pinch",
 			"> drag", "> show UISprite Gesture Icon - drag", "no active object named UISprite Gesture Icon - drag",
 			"> show UISprite Gesture Icon - pinch", "sprite pinch");
 
 		string second = GameRun.Start(ToDress + hints + "pinch 500 400 100;wait 1;" + hints, data);
-		InOrder(second, "> show UISprite Gesture Icon - drag", "no active object named UISprite Gesture Icon - drag",
+		GameRun.InOrder(second, "> show UISprite Gesture Icon - drag", "no active object named UISprite Gesture Icon - drag",
 			"> show UISprite Gesture Icon - pinch", "sprite pinch",
 			"> pinch", "> show UISprite Gesture Icon - pinch", "no active object named UISprite Gesture Icon - pinch");
 

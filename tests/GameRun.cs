@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Xunit;
 
 /// <summary>
 /// Runs the start as a child process with a command script and a data folder, and gives back
@@ -41,5 +42,33 @@ public static class GameRun
 			process.WaitForExit();
 			return output + error.Result;
 		}
+	}
+
+	/// <summary>Each line must come, in order, after the one before it.</summary>
+	public static void InOrder(string pOutput, params string[] pLines)
+	{
+		int at = 0;
+		foreach (string line in pLines)
+		{
+			int found = pOutput.IndexOf(line, at, StringComparison.Ordinal);
+			Assert.True(found >= 0, "missing, or out of order: " + line + "\n" + pOutput);
+			at = found + line.Length;
+		}
+	}
+
+	/// <summary>The output from that command on.</summary>
+	public static string After(string pOutput, string pCommand)
+	{
+		int at = pOutput.IndexOf("> " + pCommand + "\n", StringComparison.Ordinal);
+		Assert.True(at >= 0, "no command " + pCommand + " in:\n" + pOutput);
+		return pOutput.Substring(at);
+	}
+
+	/// <summary>The output of that command, up to the next command given.</summary>
+	public static string Between(string pOutput, string pCommand, string pNextCommand)
+	{
+		string rest = After(pOutput, pCommand);
+		int end = rest.IndexOf("> " + pNextCommand + "\n", 1, StringComparison.Ordinal);
+		return end < 0 ? rest : rest.Substring(0, end);
 	}
 }

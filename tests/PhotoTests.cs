@@ -17,17 +17,6 @@ public class PhotoTests
 	const string ToImage = ToDress + "click Hud_PhotoImage;wait 5;";
 	const string Backgrounds = "show bg_room;show bg_park;show bg_street;";
 
-	static void InOrder(string pOutput, params string[] pLines)
-	{
-		int at = 0;
-		foreach (string line in pLines)
-		{
-			int found = pOutput.IndexOf(line, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing, or out of order: " + line + "\n" + pOutput);
-			at = found + line.Length;
-		}
-	}
-
 	/// <summary>What the pNth (from 0) echo of the command printed, up to the next echo.</summary>
 	static string Block(string pOutput, string pCommand, int pNth = 0)
 	{
@@ -89,7 +78,7 @@ public class PhotoTests
 			+ "click Photo_Shoot;wait 2;back;wait 2;back;wait 6;show Scene_Character_Root;list", GameRun.NewDataFolder());
 
 		// The back camera first, then Switch turns to the front one.
-		InOrder(output, "WebCamTexture: fore-False", "texture Camera 0", "> click Photo_SwitchCamera", "WebCamTexture: fore-True", "texture Camera 1");
+		GameRun.InOrder(output, "WebCamTexture: fore-False", "texture Camera 0", "> click Photo_SwitchCamera", "WebCamTexture: fore-True", "texture Camera 1");
 		// Pose plays the next animation.
 		string before = Regex.Match(Block(output, "show Character"), "animation (\\w+)").Groups[1].Value;
 		string after = Regex.Match(Block(output, "show Character", 1), "animation (\\w+)").Groups[1].Value;
@@ -104,7 +93,7 @@ public class PhotoTests
 		Assert.Contains("scale (3.0, 3.0, 3.0)", Block(output, "show Scene_Character_Root", 1));
 		Assert.Contains("scale (0.5, 0.5, 0.5)", Block(output, "show Scene_Character_Root", 2));
 		// Shoot takes the photo; back closes its popup, back again returns to Dress with the character put back.
-		InOrder(output, "> click Photo_Shoot", "save screenshot to", "> back", "> back", "create new scene :Dress",
+		GameRun.InOrder(output, "> click Photo_Shoot", "save screenshot to", "> back", "> back", "create new scene :Dress",
 			"Scene_Character_Root: active True, position (0.0, 0.0, 0.0), rotation (0.0, 0.0, 0.0), scale (1.0, 1.0, 1.0)",
 			"Hud_PhotoCamera [Scene_PhotoCamera]");
 	}
@@ -138,7 +127,7 @@ public class PhotoTests
 		string shown = Block(output, "show picked");
 		Assert.Contains("picked: active True, position (0.0, 0.0, 5.0)", shown);
 		Assert.Contains("texture picked 40x30", shown);
-		InOrder(output, "> click Photo_Shoot", "save screenshot to", "> back", "> back", "create new scene :Dress", "Hud_PhotoImage [Scene_PhotoImage]");
+		GameRun.InOrder(output, "> click Photo_Shoot", "save screenshot to", "> back", "> back", "create new scene :Dress", "Hud_PhotoImage [Scene_PhotoImage]");
 	}
 
 	[Fact]
@@ -164,14 +153,14 @@ public class PhotoTests
 		// Album: the photo in the gallery, and the dialog saying so.
 		byte[] shot = File.ReadAllBytes(Path.Combine(data, "cache", "cocodressup3d.png"));
 		Assert.Equal(shot, File.ReadAllBytes(Path.Combine(data, "gallery", "cocodressup3d.png")));
-		InOrder(output, "> click Share_PhotoAlbum", "[Dialog] Info: The photo has been saved to the album.", "> click Share_Mail");
+		GameRun.InOrder(output, "> click Share_PhotoAlbum", "[Dialog] Info: The photo has been saved to the album.", "> click Share_Mail");
 		// Mail and Contest: mails with the photo in the outbox.
 		string outbox = Path.Combine(data, "outbox");
 		Assert.Contains("To: \nSubject: My new look\nHTML: true\nAttachment: mail-1-cocodressup3d.png", File.ReadAllText(Path.Combine(outbox, "mail-1.txt")));
 		Assert.Contains("To: contest@example.com\n", File.ReadAllText(Path.Combine(outbox, "mail-2.txt")));
 		Assert.Equal(shot, File.ReadAllBytes(Path.Combine(outbox, "mail-2-cocodressup3d.png")));
 		// Facebook waits for the share answer and reports it; back during the share cancels it.
-		InOrder(output, "[Share] Facebook: image " + Path.Combine(data, "cache", "cocodressup3d.png"),
+		GameRun.InOrder(output, "[Share] Facebook: image " + Path.Combine(data, "cache", "cocodressup3d.png"),
 			"> share ok", "Your photo has been shared on Facebook.",
 			"> share cancel", "Sharing on Facebook was cancelled.",
 			"> share fail offline", "Sharing on Facebook failed.",
@@ -210,7 +199,7 @@ public class PhotoTests
 			Assert.Contains(button + " [" + button + "]", cn);
 		}
 		Assert.DoesNotContain("Share_Facebook", cn);
-		InOrder(output, "[Share] Sina Weibo: image", "> share ok", "GamePluginManager->ShareContentSucceed.", "照片已分享到新浪微博。");
+		GameRun.InOrder(output, "[Share] Sina Weibo: image", "> share ok", "GamePluginManager->ShareContentSucceed.", "照片已分享到新浪微博。");
 	}
 
 	[Fact]

@@ -8,18 +8,6 @@ using Xunit;
 // Jobs 15 and 16: the library sample components, through the start's example (player --example).
 public class SampleExampleTests
 {
-	// Each part must come after the one before it.
-	static void InOrder(string pOutput, params string[] pParts)
-	{
-		int at = 0;
-		foreach (string part in pParts)
-		{
-			int found = pOutput.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing, in order: " + part + "\n--- output:\n" + pOutput);
-			at = found + part.Length;
-		}
-	}
-
 	[Fact]
 	public void InventorySampleEquipsShowsAndSwapsItems()
 	{
@@ -29,7 +17,7 @@ public class SampleExampleTests
 
 		string sword = Regex.Match(output, @"WeaponSlot \[(\w+ Sword)\]").Groups[1].Value;
 		Assert.NotEqual("", sword);
-		InOrder(output, "Warning: Can't resolve the item ID of 7",
+		GameRun.InOrder(output, "Warning: Can't resolve the item ID of 7",
 			"Hand holds: Blade(Clone)", "Arm holds: Board(Clone)", "ShieldSlot [", " Shield]", "EquipItems on Hero: gone",
 			"> click WeaponSlot", "Hero wears: Weapon none", "WeaponSlot []", "Cursor holds: " + sword, "Hand holds: nothing",
 			"> click BagSlot0", "BagSlot0 [" + sword + "]", "Cursor holds: nothing",
@@ -46,7 +34,7 @@ public class SampleExampleTests
 		string output = GameRun.Start("wait 0.1;tap 512 384;longpress 700 500;drag 300 300 600 200;wait 0.1",
 			GameRun.NewDataFolder(), "C", "--example");
 
-		InOrder(output, "SampleUI: help \"Tap, long-press or drag the cube\", status \"ready\"", "MenuNode: scene InventoryExample",
+		GameRun.InOrder(output, "SampleUI: help \"Tap, long-press or drag the cube\", status \"ready\"", "MenuNode: scene InventoryExample",
 			"> tap 512 384", "TBTap event: TouchCube, finger 0 at (512.0, 384.0)", "TouchCube got the message OnTap",
 			"status \"picked TouchCube at (0.0, 0.0, 0.0)\"",
 			"> longpress 700 500", "TouchCube at: (1.3, 0.8, 0.0)",

@@ -4,17 +4,6 @@ using Xunit;
 // Jobs 1, 2, 3 and 13 through the start.
 public class StartTests
 {
-	static void InOrder(string pOutput, params string[] pLines)
-	{
-		int at = 0;
-		foreach (string line in pLines)
-		{
-			int found = pOutput.IndexOf(line, at);
-			Assert.True(found >= 0, "missing, or out of order: " + line + "\n" + pOutput);
-			at = found + line.Length;
-		}
-	}
-
 	static string Prefs(string pData)
 	{
 		return File.ReadAllText(Path.Combine(pData, "persistent", "playerprefs.txt"));
@@ -25,7 +14,7 @@ public class StartTests
 	{
 		string data = GameRun.NewDataFolder();
 		string first = GameRun.Start("wait 3", data);
-		InOrder(first, "[Download] fetching expansion", "[Download] finished", "create new scene :Splash");
+		GameRun.InOrder(first, "[Download] fetching expansion", "[Download] finished", "create new scene :Splash");
 
 		string second = GameRun.Start("wait 3", data);
 		Assert.DoesNotContain("[Download]", second);
@@ -37,7 +26,7 @@ public class StartTests
 	{
 		string data = GameRun.NewDataFolder();
 		string output = GameRun.Start("wait 8;list", data);
-		InOrder(output, "[Billing] Google Play billing ready", "create new scene :Splash",
+		GameRun.InOrder(output, "[Billing] Google Play billing ready", "create new scene :Splash",
 			"GAME: Global Data is Ready", "GAME: Style Pack Data is Ready", "GAME: Basic Model Data is Ready",
 			"create new scene :Main", "PromotionDidFailToLoadInterstitialEvent", "> list", "Button_Start [Main_Start]", "Button_Music [Main_Music]");
 		Assert.Contains("record_version\t2", Prefs(data));
@@ -58,7 +47,7 @@ public class StartTests
 	{
 		string output = GameRun.Start("wait 8;show Button_Music;click Button_Music;show Button_Music;click Button_Music;show Button_Music;"
 			+ "back;wait 1;alert No;wait 1;list;back;wait 1;alert Yes;wait 1", GameRun.NewDataFolder());
-		InOrder(output, "sprite btn_music_on", "sprite btn_music_off", "sprite btn_music_on",
+		GameRun.InOrder(output, "sprite btn_music_on", "sprite btn_music_off", "sprite btn_music_on",
 			"Do you want to quit the game?", "> alert No", "Button_Start [Main_Start]",
 			"Do you want to quit the game?", "> alert Yes", "application quit");
 	}
@@ -68,7 +57,7 @@ public class StartTests
 	{
 		string data = GameRun.NewDataFolder();
 		string output = GameRun.Start("wait 8;pause;resume;wait 1", data);
-		InOrder(output, "> pause", "OnApplicationPause : True", "[Ads] paused", "> resume", "OnApplicationPause : False", "[Ads] resumed");
+		GameRun.InOrder(output, "> pause", "OnApplicationPause : True", "[Ads] paused", "> resume", "OnApplicationPause : False", "[Ads] resumed");
 		Assert.Contains("record_version", Prefs(data));
 	}
 
@@ -76,7 +65,7 @@ public class StartTests
 	public void ASmallScreenShowsTheTransitionAndTakesTheSmallAssets()
 	{
 		string output = GameRun.Start("wait 15;click Button_Start;wait 8", GameRun.NewDataFolder(), "C", "--size 800x480");
-		InOrder(output, "[Handheld] activity indicator shown", "create new scene :Splash", "[Handheld] activity indicator shown",
+		GameRun.InOrder(output, "[Handheld] activity indicator shown", "create new scene :Splash", "[Handheld] activity indicator shown",
 			"create new scene :Main", "[Handheld] activity indicator shown", "create new scene :Dress");
 	}
 }

@@ -9,26 +9,12 @@ using Xunit;
 /// </summary>
 public class StoreTests
 {
-	const string Sku = "com.ixvomex.coco3ddressup_googleplay.";
+	internal const string Sku = "com.ixvomex.coco3ddressup_googleplay.";
 	const string ToDress = "wait 8;click Button_Start;wait 5;";
 
-	static string Tile(int pIndex, string pProduct)
+	internal static string Tile(int pIndex, string pProduct)
 	{
 		return string.Format("{0:D3} StoreProduct - {1}{2}", pIndex, Sku, pProduct);
-	}
-
-	static string After(string pOutput, string pCommand)
-	{
-		int at = pOutput.IndexOf("> " + pCommand + "\n", StringComparison.Ordinal);
-		Assert.True(at >= 0, "no command " + pCommand + " in:\n" + pOutput);
-		return pOutput.Substring(at);
-	}
-
-	static string Between(string pOutput, string pCommand, string pNextCommand)
-	{
-		string rest = After(pOutput, pCommand);
-		int end = rest.IndexOf("> " + pNextCommand + "\n", 1, StringComparison.Ordinal);
-		return end < 0 ? rest : rest.Substring(0, end);
 	}
 
 	[Fact]
@@ -45,7 +31,7 @@ public class StoreTests
 			+ "back;wait 3;list", GameRun.NewDataFolder());
 
 		// Store button: parental gate, product info, then the Store with the store's prices.
-		string store = Between(output, "click Hud_Store", "show Store_Restore");
+		string store = GameRun.Between(output, "click Hud_Store", "show Store_Restore");
 		Assert.Contains("GamePluginManager->ParentalGateClosed: True", store);
 		Assert.Contains("[Billing] product info: 7 products, 0 owned", store);
 		Assert.Contains("create new scene :Store", store);
@@ -56,39 +42,39 @@ public class StoreTests
 		}
 		Assert.Contains("Store_Back [Store_Back]", store);
 		// Restore is hidden.
-		Assert.Contains("no active object named Store_Restore", Between(output, "show Store_Restore", "click " + Tile(1, "casual")));
+		Assert.Contains("no active object named Store_Restore", GameRun.Between(output, "show Store_Restore", "click " + Tile(1, "casual")));
 
 		// A locked tile opens its preview with Buy and Close; Buy answers unpaid and shows the failed dialog.
-		string preview = Between(output, "click " + Tile(1, "casual"), "click Store_Preview_Buy");
+		string preview = GameRun.Between(output, "click " + Tile(1, "casual"), "click Store_Preview_Buy");
 		Assert.Contains("texture store_preview_02", preview);
 		Assert.Contains("Store_Preview_Buy [Store_Preview_Buy]", preview);
 		Assert.Contains("Store_Preview_Close [Store_Preview_Close]", preview);
-		string buy = Between(output, "click Store_Preview_Buy", "alert OK");
+		string buy = GameRun.Between(output, "click Store_Preview_Buy", "alert OK");
 		Assert.Contains("[Billing] purchase of " + Sku + "casual: not paid", buy);
 		Assert.Contains("[Dialog] Info: The purchase failed.\\nPurchase not paid [OK]", buy);
 		Assert.DoesNotContain("purchase was successful", output);
 
 		// Close closes the preview; the tile stays locked.
-		string closed = Between(output, "click Store_Preview_Close", "click " + Tile(2, "fashion"));
+		string closed = GameRun.Between(output, "click Store_Preview_Close", "click " + Tile(2, "fashion"));
 		Assert.DoesNotContain("Store_Preview_Buy", closed);
 		Assert.Contains(Tile(1, "casual") + " \"$0.99\"", closed);
 
 		// Back closes the preview too and stays in the Store.
-		string backed = Between(output, "click " + Tile(2, "fashion"), "click Store_Back");
+		string backed = GameRun.Between(output, "click " + Tile(2, "fashion"), "click Store_Back");
 		Assert.Contains("texture store_preview_03", backed);
-		string afterBack = After(backed, "list");
+		string afterBack = GameRun.After(backed, "list");
 		Assert.DoesNotContain("Store_Preview_Buy", afterBack);
 		Assert.Contains("Store_Back [Store_Back]", afterBack);
 
 		// Back returns to Dress (the retained scene).
-		string dress = Between(output, "click Store_Back", "click category 002");
+		string dress = GameRun.Between(output, "click Store_Back", "click category 002");
 		Assert.Contains("activate existed scene :Dress", dress);
 		Assert.Contains("Hud_Store [Info_Store]", dress);
 
 		// A locked icon passes the gate and opens the Store (product info already fetched).
-		string icon = Between(output, "click category 002", "back");
+		string icon = GameRun.Between(output, "click category 002", "back");
 		Assert.Contains("sprite icon_lock", icon);
-		string fromIcon = After(icon, "click style 002 - item 000");
+		string fromIcon = GameRun.After(icon, "click style 002 - item 000");
 		Assert.Contains("GamePluginManager->ParentalGateClosed: True", fromIcon);
 		Assert.DoesNotContain("[Billing] product info", fromIcon);
 		Assert.Contains("create new scene :Store", fromIcon);
@@ -109,8 +95,6 @@ public class StoreTests
 [Collection("engine")]
 public class StorePaidTests
 {
-	const string Sku = "com.ixvomex.coco3ddressup_googleplay.";
-
 	/// <summary>Feeds the script to Program.Run; a line "markpaid SKU" is the test's own MarkPaid call, made when the start reads it.</summary>
 	class MarkingReader : TextReader
 	{
@@ -154,61 +138,42 @@ public class StorePaidTests
 		return output.ToString().Replace("\r", "");
 	}
 
-	static string Tile(int pIndex, string pProduct)
-	{
-		return string.Format("{0:D3} StoreProduct - {1}{2}", pIndex, Sku, pProduct);
-	}
-
-	static string After(string pOutput, string pCommand)
-	{
-		int at = pOutput.IndexOf("> " + pCommand + "\n", StringComparison.Ordinal);
-		Assert.True(at >= 0, "no command " + pCommand + " in:\n" + pOutput);
-		return pOutput.Substring(at);
-	}
-
-	static string Between(string pOutput, string pCommand, string pNextCommand)
-	{
-		string rest = After(pOutput, pCommand);
-		int end = rest.IndexOf("> " + pNextCommand + "\n", 1, StringComparison.Ordinal);
-		return end < 0 ? rest : rest.Substring(0, end);
-	}
-
 	[Fact]
 	public void PaidAndOwnedProductsUnlockAndStayAfterRestart()
 	{
 		string data = GameRun.NewDataFolder();
 		string output = RunInProcess("wait 8;click Button_Start;wait 5;"
 			// Owned before the product info is fetched: the inventory answer lists it.
-			+ "markpaid " + Sku + "fashion;"
+			+ "markpaid " + StoreTests.Sku + "fashion;"
 			+ "click Hud_Store;wait 3;list;"
 			// Paid after the product info: the purchase answers paid.
-			+ "markpaid " + Sku + "casual;"
-			+ "click " + Tile(1, "casual") + ";wait 2;click Store_Preview_Buy;wait 2;alert OK;wait 1;"
+			+ "markpaid " + StoreTests.Sku + "casual;"
+			+ "click " + StoreTests.Tile(1, "casual") + ";wait 2;click Store_Preview_Buy;wait 2;alert OK;wait 1;"
 			+ "click Store_Preview_Close;wait 2;list;"
-			+ "click " + Tile(1, "casual") + ";wait 1;alert OK;wait 1;"
+			+ "click " + StoreTests.Tile(1, "casual") + ";wait 1;alert OK;wait 1;"
 			+ "click Store_Back;wait 3;click category 002;wait 2;show style 002 - item 000", data);
 
 		// The inventory answer lists the owned product, which unlocks it.
-		string store = Between(output, "click Hud_Store", "click " + Tile(1, "casual"));
+		string store = GameRun.Between(output, "click Hud_Store", "click " + StoreTests.Tile(1, "casual"));
 		Assert.Contains("[Billing] product info: 7 products, 1 owned", store);
-		Assert.Contains(Tile(2, "fashion") + " \"Unlocked\"", store);
-		Assert.Contains(Tile(1, "casual") + " \"$0.99\"", store);
+		Assert.Contains(StoreTests.Tile(2, "fashion") + " \"Unlocked\"", store);
+		Assert.Contains(StoreTests.Tile(1, "casual") + " \"$0.99\"", store);
 
 		// The paid purchase unlocks its pack and turns its tile to "unlocked".
-		string buy = Between(output, "click Store_Preview_Buy", "click Store_Preview_Close");
-		Assert.Contains("[Billing] purchase of " + Sku + "casual: paid", buy);
+		string buy = GameRun.Between(output, "click Store_Preview_Buy", "click Store_Preview_Close");
+		Assert.Contains("[Billing] purchase of " + StoreTests.Sku + "casual: paid", buy);
 		Assert.Contains("[Dialog] Info: Thank you! Your purchase was successful. [OK]", buy);
-		string closed = Between(output, "click Store_Preview_Close", "click " + Tile(1, "casual"));
-		Assert.Contains(Tile(1, "casual") + " \"Unlocked\"", closed);
-		Assert.Contains(Tile(0, "all") + " \"$0.99\"", closed);
+		string closed = GameRun.Between(output, "click Store_Preview_Close", "click " + StoreTests.Tile(1, "casual"));
+		Assert.Contains(StoreTests.Tile(1, "casual") + " \"Unlocked\"", closed);
+		Assert.Contains(StoreTests.Tile(0, "all") + " \"$0.99\"", closed);
 
 		// An unlocked tile shows the info dialog and no preview.
-		string info = After(After(output, "click Store_Preview_Close"), "click " + Tile(1, "casual"));
+		string info = GameRun.After(GameRun.After(output, "click Store_Preview_Close"), "click " + StoreTests.Tile(1, "casual"));
 		Assert.Contains("[Dialog] Info: You already own this item. [OK]", info);
 		Assert.DoesNotContain("Store_Preview_Buy", info);
 
 		// Its items are unlocked and new in Dress.
-		string icon = After(output, "show style 002 - item 000");
+		string icon = GameRun.After(output, "show style 002 - item 000");
 		Assert.Contains("sprite icon_new", icon);
 		Assert.DoesNotContain("sprite icon_lock", icon);
 
@@ -216,12 +181,12 @@ public class StorePaidTests
 		string next = GameRun.Start("wait 8;click Button_Start;wait 5;click category 002;wait 2;show style 002 - item 000;"
 			+ "click Hud_Store;wait 3;list", data);
 		Assert.Contains("[Billing] product info: 7 products, 0 owned", next);
-		string nextIcon = Between(next, "show style 002 - item 000", "click Hud_Store");
+		string nextIcon = GameRun.Between(next, "show style 002 - item 000", "click Hud_Store");
 		Assert.Contains("sprite icon_new", nextIcon);
 		Assert.DoesNotContain("sprite icon_lock", nextIcon);
-		string nextStore = After(next, "list");
-		Assert.Contains(Tile(1, "casual") + " \"Unlocked\"", nextStore);
-		Assert.Contains(Tile(2, "fashion") + " \"Unlocked\"", nextStore);
-		Assert.Contains(Tile(3, "fairytale") + " \"$0.99\"", nextStore);
+		string nextStore = GameRun.After(next, "list");
+		Assert.Contains(StoreTests.Tile(1, "casual") + " \"Unlocked\"", nextStore);
+		Assert.Contains(StoreTests.Tile(2, "fashion") + " \"Unlocked\"", nextStore);
+		Assert.Contains(StoreTests.Tile(3, "fairytale") + " \"$0.99\"", nextStore);
 	}
 }
