@@ -9,8 +9,6 @@ public class Message
 	public GameObject target;
 	public bool enabled = true;
 
-	public Message() { }
-
 	public Message(string methodName)
 	{
 		this.methodName = methodName;

@@ -9,11 +9,6 @@ public class InvBaseItem
 		None,
 		Weapon,
 		Shield,
-		Body,
-		Shoulders,
-		Bracers,
-		Boots,
-		Trinket,
 	}
 
 	/// <summary>The ID InvDatabase.FindByID looks up.</summary>

@@ -24,11 +24,6 @@ public class InvGameItem
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
 
-	public InvGameItem(int id)
-	{
-		mBaseItemID = id;
-	}
-
 	public InvGameItem(int id, InvBaseItem baseItem)
 	{
 		mBaseItemID = id;

@@ -6,7 +6,6 @@ public class Localization
 {
 	static Localization mInstance;
 
-	string mLanguage;
 	readonly Dictionary<string, string> mTexts = new Dictionary<string, string>();
 
 	public static Localization instance
@@ -21,10 +20,8 @@ public class Localization
 	/// <summary>Setting it loads the text asset of that name from Resources (lines "key = value").</summary>
 	public string currentLanguage
 	{
-		get { return mLanguage; }
 		set
 		{
-			mLanguage = value;
 			mTexts.Clear();
 			TextAsset asset = string.IsNullOrEmpty(value) ? null : Resources.Load(value, typeof(TextAsset)) as TextAsset;
 			if (asset == null)
@@ -42,15 +39,10 @@ public class Localization
 		}
 	}
 
-	public string Get(string key)
-	{
-		string text;
-		return (key != null && mTexts.TryGetValue(key, out text)) ? text : key;
-	}
-
 	/// <summary>The text of key in the current language, or the key itself when it has none.</summary>
 	public static string Localize(string key)
 	{
-		return instance.Get(key);
+		string text;
+		return (key != null && instance.mTexts.TryGetValue(key, out text)) ? text : key;
 	}
 }

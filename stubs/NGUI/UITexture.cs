@@ -27,7 +27,6 @@ public class UITexture : UIWidget
 
 	public Shader shader
 	{
-		get { return mShader != null ? mShader : (mMat != null ? mMat.shader : null); }
 		set
 		{
 			mShader = value;

@@ -17,12 +17,8 @@ public static class AmazonIAP {
 		List<AmazonItem> lItems = new List<AmazonItem>();
 		foreach (string lSku in pSkus) {
 			Hashtable lItem = new Hashtable();
-			lItem["description"] = string.Empty;
-			lItem["type"] = "ENTITLED";
 			lItem["price"] = Price;
 			lItem["sku"] = lSku;
-			lItem["smallIconUrl"] = string.Empty;
-			lItem["title"] = lSku;
 			lItems.Add(new AmazonItem(lItem));
 		}
 		PluginLog.Line("[Billing] product info: " + lItems.Count + " products");

@@ -4,14 +4,11 @@ using System;
 using System.Globalization;
 
 public class GoogleIABCustomPurchase {
-	public string type;
 	public string orderId;
 	public string packageName;
 	public string sku;
 	public long purchaseTime;
 	public int purchaseState;   // 0 purchased
-	public string purchaseToken;
-	public string signature;
 
 	public static GoogleIABCustomPurchase PruchaseFromString(string pText) {
 		if (pText == null) {
@@ -26,14 +23,11 @@ public class GoogleIABCustomPurchase {
 			return null;
 		}
 		GoogleIABCustomPurchase lPurchase = new GoogleIABCustomPurchase();
-		lPurchase.type = lParts[0];
 		lPurchase.orderId = lParts[1];
 		lPurchase.packageName = lParts[2];
 		lPurchase.sku = lParts[3];
 		lPurchase.purchaseTime = lTime;
 		lPurchase.purchaseState = lState;
-		lPurchase.purchaseToken = lParts[6];
-		lPurchase.signature = lParts[7];
 		return lPurchase;
 	}
 

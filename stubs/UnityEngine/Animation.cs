@@ -6,30 +6,23 @@ namespace UnityEngine
 {
 	public class Animation : Behaviour, IEnumerable
 	{
-		// The default clip (with playAutomatically, played on the first frame).
-		public AnimationClip clip;
 		// The clips, each giving a state named by mAnimationNames (the clip's name where that is
 		// missing or empty).
 		public AnimationClip[] animations = new AnimationClip[0];
 		[SerializeField]
 		private string[] mAnimationNames = new string[0];
-		public bool playAutomatically = true;
-		public WrapMode wrapMode = WrapMode.Default;
 
 		private List<AnimationState> mStates;
 		// What mStates was built from: the states are rebuilt when the fields are set anew.
 		private AnimationClip[] mBuiltAnimations;
-		private AnimationClip mBuiltClip;
-		private bool mStarted;
 
 		private List<AnimationState> States
 		{
 			get
 			{
-				if (mStates == null || !ReferenceEquals(mBuiltAnimations, animations) || !ReferenceEquals(mBuiltClip, clip))
+				if (mStates == null || !ReferenceEquals(mBuiltAnimations, animations))
 				{
 					mBuiltAnimations = animations;
-					mBuiltClip = clip;
 					mStates = new List<AnimationState>();
 					if (animations != null)
 					{
@@ -42,7 +35,6 @@ namespace UnityEngine
 							if (FindState(mStates, stateName) == null) mStates.Add(new AnimationState(this, c, stateName));
 						}
 					}
-					if (clip != null && FindState(mStates, clip.name) == null) mStates.Add(new AnimationState(this, clip, clip.name));
 				}
 				return mStates;
 			}
@@ -66,18 +58,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in States)
-				{
-					if (s.enabled) return true;
-				}
-				return false;
-			}
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState s = this[name];
@@ -88,7 +68,6 @@ namespace UnityEngine
 		// stops and rewinds the others of its layer.
 		public bool Play(string animation)
 		{
-			mStarted = true;
 			AnimationState target = this[animation];
 			if (target == null)
 			{
@@ -99,61 +78,13 @@ namespace UnityEngine
 			{
 				if (s != target && s.layer == target.layer) s.StopState();
 			}
-			target.FadeTo(1f, 0f, false);
+			target.weight = 1f;
 			target.Start();
 			return true;
 		}
 
-		public void CrossFade(string animation)
-		{
-			CrossFade(animation, 0.3f);
-		}
-
-		// Fades the state in and the others of its layer out (stopping them) over fadeLength seconds.
-		public void CrossFade(string animation, float fadeLength)
-		{
-			mStarted = true;
-			AnimationState target = this[animation];
-			if (target == null)
-			{
-				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
-				return;
-			}
-			foreach (AnimationState s in States)
-			{
-				if (s != target && s.layer == target.layer && s.enabled) s.FadeTo(0f, fadeLength, true);
-			}
-			if (!target.enabled) target.weight = 0f;
-			target.Start();
-			target.FadeTo(1f, fadeLength, false);
-		}
-
-		// Fades the state's weight to targetWeight over fadeLength seconds, leaving the others.
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			mStarted = true;
-			AnimationState target = this[animation];
-			if (target == null) return;
-			if (!target.enabled) target.weight = 0f;
-			target.Start();
-			target.FadeTo(targetWeight, fadeLength, false);
-		}
-
-		public void Blend(string animation)
-		{
-			Blend(animation, 1f, 0.3f);
-		}
-
-		// Stops and rewinds every state.
-		public void Stop()
-		{
-			mStarted = true;
-			foreach (AnimationState s in States) s.StopState();
-		}
-
 		public void Stop(string name)
 		{
-			mStarted = true;
 			AnimationState s = this[name];
 			if (s != null) s.StopState();
 		}
@@ -197,23 +128,11 @@ namespace UnityEngine
 
 		internal void SendEvent(AnimationEvent e)
 		{
-			if (!string.IsNullOrEmpty(e.stringParameter))
-			{
-				gameObject.SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
-			}
-			else
-			{
-				gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
-			}
+			gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
 		}
 
 		internal override void OnEngineFrame()
 		{
-			if (!mStarted)
-			{
-				mStarted = true;
-				if (playAutomatically && clip != null) Play(clip.name);
-			}
 			float dt = Time.deltaTime;
 			foreach (AnimationState s in new List<AnimationState>(States))
 			{

@@ -21,11 +21,6 @@ namespace UnityEngine
 			get { return Path.Combine(EngineHost.AssetsFolder, "StreamingAssets"); }
 		}
 
-		public static string persistentDataPath
-		{
-			get { return Path.Combine(EngineHost.DataFolder, "persistent"); }
-		}
-
 		public static string temporaryCachePath
 		{
 			get { return Path.Combine(EngineHost.DataFolder, "cache"); }

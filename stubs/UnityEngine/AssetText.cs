@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
-		static readonly string[] GameObjectAttributes = { "name", "tag", "layer", "active", "position", "rotation", "scale" };
 		static readonly string[] NoAttributes = { };
 
 		// Fields set after every object exists: the element, and the prefab root for "#" paths.

@@ -11,8 +11,6 @@ namespace UnityEngine
 		private bool mStarted;
 		private float mTime;
 
-		public bool isPlaying { get { return mIsPlaying; } }
-
 		public void Play()
 		{
 			mStarted = true;

@@ -12,13 +12,11 @@ namespace UnityEngine
 
 		public Vector3 center
 		{
-			get { return mCenter; }
 			set { mCenter = value; }
 		}
 
 		public Vector3 size
 		{
-			get { return mSize; }
 			set { mSize = value; }
 		}
 

@@ -46,7 +46,6 @@ namespace UnityEngine
 
 		public RenderTexture targetTexture
 		{
-			get { return mTargetTexture; }
 			set { mTargetTexture = value; }
 		}
 

@@ -20,21 +20,14 @@ namespace UnityEngine
 		internal override string GetName() { return mGameObject != null ? mGameObject.name : ""; }
 		internal override void SetName(string value) { if (mGameObject != null) mGameObject.name = value; }
 
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public T GetComponent<T>() where T : Component
 		{
 			return mGameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return mGameObject.GetComponent(type);
 		}
 
 		public T GetComponentInChildren<T>() where T : Component
@@ -45,11 +38,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return mGameObject.GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return mGameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 
 		// Called by the frame loop every frame after LateUpdate, on every component of every active

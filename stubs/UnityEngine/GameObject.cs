@@ -16,11 +16,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject()
-			: this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 			: this(name, false)
 		{
@@ -39,11 +34,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return mTransform; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf
@@ -73,9 +63,7 @@ namespace UnityEngine
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public T AddComponent<T>() where T : Component
@@ -89,7 +77,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1 })
 				{
 					if (t != null && GetComponent(t) == null) AddComponent(t);
 				}

@@ -53,11 +53,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool Has(MonoBehaviour mb, string name)
-		{
-			return Find(mb.GetType(), name, null, false) != null;
-		}
-
 		internal static void Call(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = Find(mb.GetType(), name, null, false);

@@ -28,8 +28,6 @@ namespace UnityEngine
 				best = d;
 				found = true;
 				hitInfo.mCollider = c;
-				hitInfo.mDistance = d;
-				hitInfo.mPoint = ray.GetPoint(d);
 			}
 			return found;
 		}

@@ -24,13 +24,8 @@ namespace UnityEngine
 
 		public static int GetInt(string key)
 		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
 			object v;
-			return sValues.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
+			return sValues.TryGetValue(key, out v) && v is int ? (int)v : 0;
 		}
 
 		public static void SetInt(string key, int value)
@@ -41,13 +36,8 @@ namespace UnityEngine
 
 		public static string GetString(string key)
 		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
 			object v;
-			return sValues.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
+			return sValues.TryGetValue(key, out v) && v is string ? (string)v : "";
 		}
 
 		public static void SetString(string key, string value)

@@ -7,14 +7,9 @@ namespace UnityEngine
 		private static System.Random sRandom = new System.Random(DefaultSeed);
 
 		// Lets the host restart the sequence (same seed, same draws).
-		internal static void Reseed(int seed)
-		{
-			sRandom = new System.Random(seed);
-		}
-
 		internal static void Reseed()
 		{
-			Reseed(DefaultSeed);
+			sRandom = new System.Random(DefaultSeed);
 		}
 
 		// Between 0 and 1, both included.

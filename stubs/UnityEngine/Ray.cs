@@ -17,10 +17,5 @@ namespace UnityEngine
 		public Vector3 direction { get { return mDirection; } }
 
 		public Vector3 GetPoint(float distance) { return mOrigin + mDirection * distance; }
-
-		public override string ToString()
-		{
-			return "Origin: " + mOrigin + ", Dir: " + mDirection;
-		}
 	}
 }

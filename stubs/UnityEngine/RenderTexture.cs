@@ -9,15 +9,12 @@ namespace UnityEngine
 		private int mWidth;
 		[SerializeField]
 		private int mHeight;
-		[SerializeField]
-		private int mDepth;
 		private Color[] mPixels;
 
 		public RenderTexture(int width, int height, int depth)
 		{
 			mWidth = width;
 			mHeight = height;
-			mDepth = depth;
 		}
 
 		public static RenderTexture active { get; set; }

@@ -7,8 +7,6 @@ namespace UnityEngine
 		private bool mEnabled = true;
 		[SerializeField]
 		private Material mSharedMaterial;
-		// Whether mSharedMaterial is already this renderer's own copy.
-		private bool mInstanced;
 
 		public bool enabled
 		{
@@ -16,35 +14,9 @@ namespace UnityEngine
 			set { mEnabled = value; }
 		}
 
-		public Material sharedMaterial
-		{
-			get { return mSharedMaterial; }
-			set
-			{
-				mSharedMaterial = value;
-				mInstanced = false;
-			}
-		}
-
-		// This renderer's own material: a copy of the shared one made on first use, or the one set.
 		public Material material
 		{
-			get
-			{
-				if (!mInstanced && mSharedMaterial != null)
-				{
-					Material copy = new Material(mSharedMaterial);
-					copy.name = mSharedMaterial.name + " (Instance)";
-					mSharedMaterial = copy;
-				}
-				mInstanced = true;
-				return mSharedMaterial;
-			}
-			set
-			{
-				mSharedMaterial = value;
-				mInstanced = true;
-			}
+			set { mSharedMaterial = value; }
 		}
 	}
 }

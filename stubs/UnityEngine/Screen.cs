@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static ScreenOrientation orientation
 		{
 			get { return sOrientation; }
-			set { sOrientation = value; }
 		}
 
 		internal static void Reset(int w, int h)

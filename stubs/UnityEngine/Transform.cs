@@ -35,7 +35,6 @@ namespace UnityEngine
 
 		public Vector3 localEulerAngles
 		{
-			get { return mLocalRotation.eulerAngles; }
 			set { mLocalRotation = Quaternion.Euler(value); }
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Vector4 (UnityEngine): a 4D vector with the engine's equality (1e-5 tolerance).
+// Stand-in for the engine's Vector4 (UnityEngine): a 4D vector (x, y, z, w).
 using System;
 
 namespace UnityEngine
@@ -18,15 +18,6 @@ namespace UnityEngine
 			this.z = z;
 			this.w = w;
 		}
-
-		// Equal when closer than 1e-5.
-		public static bool operator ==(Vector4 a, Vector4 b)
-		{
-			float dx = a.x - b.x, dy = a.y - b.y, dz = a.z - b.z, dw = a.w - b.w;
-			return dx * dx + dy * dy + dz * dz + dw * dw < 9.99999944E-11f;
-		}
-
-		public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
 
 		public override bool Equals(object other)
 		{

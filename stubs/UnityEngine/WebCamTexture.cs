@@ -11,7 +11,6 @@ namespace UnityEngine
 		private string mDeviceName;
 		private int mRequestedWidth;
 		private int mRequestedHeight;
-		private float mRequestedFPS;
 		private bool mIsPlaying;
 		// Set once Play has been followed by a frame.
 		private int mPlayFrame = -1;
@@ -34,11 +33,8 @@ namespace UnityEngine
 			mDeviceName = string.IsNullOrEmpty(deviceName) ? devices[0].name : deviceName;
 			mRequestedWidth = requestedWidth;
 			mRequestedHeight = requestedHeight;
-			mRequestedFPS = requestedFPS;
 			name = mDeviceName;
 		}
-
-		public bool isPlaying { get { return mIsPlaying; } }
 
 		// The first frame arrives on the frame after Play.
 		private bool HasFrame

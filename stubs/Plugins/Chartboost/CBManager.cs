@@ -5,8 +5,6 @@ using UnityEngine;
 namespace Chartboost {
 	public class CBManager : MonoBehaviour {
 		public enum CBImpressionError {
-			Internal,
-			InternetUnavailable,
 			NoAdFound,
 		}
 
