@@ -29,11 +29,7 @@ public static class Levels
 
 	public static void BuildMainLevel()
 	{
-		Camera mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
-		mainCamera.gameObject.tag = "MainCamera";
-		mainCamera.fieldOfView = 30f;
-		mainCamera.cullingMask = ~(1 << UILayer);
-		mainCamera.transform.position = new Vector3(0f, 1f, -10f);
+		NewMainCamera(new Vector3(0f, 1f, -10f));
 
 		GameObject content = new GameObject("Scene_Content_Root");
 		content.tag = "Scene_Content_Root";
@@ -71,14 +67,7 @@ public static class Levels
 		effect.AddComponent<ParticleSystem>().playOnAwake = false;
 		effect.AddComponent<AudioSource>();
 
-		Camera uiCamera = new GameObject("UI Camera").AddComponent<Camera>();
-		uiCamera.gameObject.layer = UILayer;
-		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = Screen.height / 2f;
-		uiCamera.nearClipPlane = -10f;
-		uiCamera.farClipPlane = 10f;
-		uiCamera.cullingMask = 1 << UILayer;
-		uiCamera.depth = 1f;
+		Camera uiCamera = NewUICamera();
 		GameObject popupRoot = Child(uiCamera.gameObject, "UIPopup_Root", UILayer);
 		popupRoot.tag = "UIPopup_Root";
 		GameObject popupMask = Child(uiCamera.gameObject, "UIPopup_Mask", UILayer);
@@ -97,7 +86,32 @@ public static class Levels
 		controllerObject.SetActive(true);
 	}
 
-	static GameObject Child(GameObject pParent, string pName, int pLayer)
+	/// <summary>The perspective camera that draws the scene, every layer but the UI's.</summary>
+	public static Camera NewMainCamera(Vector3 pPosition)
+	{
+		Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
+		camera.gameObject.tag = "MainCamera";
+		camera.fieldOfView = 30f;
+		camera.cullingMask = ~(1 << UILayer);
+		camera.transform.position = pPosition;
+		return camera;
+	}
+
+	/// <summary>The UI's orthographic camera: one unit a pixel, origin at the screen's centre.</summary>
+	public static Camera NewUICamera()
+	{
+		Camera camera = new GameObject("UI Camera").AddComponent<Camera>();
+		camera.gameObject.layer = UILayer;
+		camera.orthographic = true;
+		camera.orthographicSize = Screen.height / 2f;
+		camera.nearClipPlane = -10f;
+		camera.farClipPlane = 10f;
+		camera.cullingMask = 1 << UILayer;
+		camera.depth = 1f;
+		return camera;
+	}
+
+	public static GameObject Child(GameObject pParent, string pName, int pLayer)
 	{
 		GameObject child = new GameObject(pName);
 		child.layer = pLayer;

@@ -15,25 +15,15 @@ public static class SampleLevel
 
 	public static void Build()
 	{
-		Camera mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
-		mainCamera.gameObject.tag = "MainCamera";
-		mainCamera.fieldOfView = 30f;
-		mainCamera.cullingMask = ~(1 << UILayer);
-		mainCamera.transform.position = new Vector3(0f, 0f, -10f);
-		Camera uiCamera = new GameObject("UI Camera").AddComponent<Camera>();
-		uiCamera.gameObject.layer = UILayer;
-		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = Screen.height / 2f;
-		uiCamera.nearClipPlane = -10f;
-		uiCamera.cullingMask = 1 << UILayer;
-		uiCamera.depth = 1f;
+		Levels.NewMainCamera(new Vector3(0f, 0f, -10f));
+		Levels.NewUICamera();
 
 		// Prefabs are kept under an inactive object, out of play; their copies are active.
 		GameObject prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
-		GameObject blade = Child(prefabs, "Blade", 0);
-		GameObject board = Child(prefabs, "Board", 0);
-		LineRenderer trailPrefab = Child(prefabs, "Trail", 0).AddComponent<LineRenderer>();
+		GameObject blade = Levels.Child(prefabs, "Blade", 0);
+		GameObject board = Levels.Child(prefabs, "Board", 0);
+		LineRenderer trailPrefab = Levels.Child(prefabs, "Trail", 0).AddComponent<LineRenderer>();
 
 		InvDatabase database = new GameObject("Item Database").AddComponent<InvDatabase>();
 		database.items.Add(Item(1, "Sword", InvBaseItem.Slot.Weapon, blade));
@@ -43,9 +33,9 @@ public static class SampleLevel
 		GameObject hero = new GameObject("Hero");
 		InvEquipment equipment = hero.AddComponent<InvEquipment>();
 		hero.AddComponent<EquipItems>().itemIDs = new[] { 1, 3, 7 };
-		InvAttachmentPoint hand = Child(hero, "Hand", 0).AddComponent<InvAttachmentPoint>();
+		InvAttachmentPoint hand = Levels.Child(hero, "Hand", 0).AddComponent<InvAttachmentPoint>();
 		hand.slot = InvBaseItem.Slot.Weapon;
-		InvAttachmentPoint arm = Child(hero, "Arm", 0).AddComponent<InvAttachmentPoint>();
+		InvAttachmentPoint arm = Levels.Child(hero, "Arm", 0).AddComponent<InvAttachmentPoint>();
 		arm.slot = InvBaseItem.Slot.Shield;
 
 		UIItemStorage bag = new GameObject("Bag").AddComponent<UIItemStorage>();
@@ -122,8 +112,8 @@ public static class SampleLevel
 		button.layer = UILayer;
 		button.transform.position = new Vector3(pX, 300f, 0f);
 		button.AddComponent<BoxCollider>().size = new Vector3(80f, 80f, 0f);
-		Child(button, "Icon", UILayer).AddComponent<UISprite>();
-		Child(button, "Label", UILayer).AddComponent<UILabel>();
+		Levels.Child(button, "Icon", UILayer).AddComponent<UISprite>();
+		Levels.Child(button, "Label", UILayer).AddComponent<UILabel>();
 		return button;
 	}
 
@@ -137,14 +127,6 @@ public static class SampleLevel
 	{
 		Transform t = pPoint.transform;
 		return t.childCount > 0 ? t.GetChild(0).name : "nothing";
-	}
-
-	static GameObject Child(GameObject pParent, string pName, int pLayer)
-	{
-		GameObject child = new GameObject(pName);
-		child.layer = pLayer;
-		child.transform.parent = pParent.transform;
-		return child;
 	}
 }
 
