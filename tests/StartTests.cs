@@ -19,6 +19,7 @@ public class StartTests
 		string second = GameRun.Start("wait 3", data);
 		Assert.DoesNotContain("[Download]", second);
 		Assert.Contains("create new scene :Splash", second);
+		Assert.Contains("record_version\t2", Prefs(data));
 	}
 
 	[Fact]
