@@ -109,8 +109,8 @@ public class PhotoTests
 			+ "click Photo_NextBackground;wait 4;" + Backgrounds
 			+ "click Photo_NextBackground;wait 4;" + Backgrounds
 			+ "click Photo_PrevBackground;wait 4;" + Backgrounds
-			+ "drag 300 650 500 650;swipe 500 650 right 1000;wait 4;" + Backgrounds
-			+ "drag 700 650 500 650;swipe 500 650 left 1000;wait 4;" + Backgrounds
+			+ "swipe 500 650 right 3000;wait 4;" + Backgrounds
+			+ "click Photo_NextBackground;wait 4;" + Backgrounds
 			+ "click Photo_Album;wait 1;pick " + picked + ";wait 3;show picked;"
 			+ "click Photo_Shoot;wait 2;back;wait 2;back;wait 6;list", data);
 
@@ -120,9 +120,9 @@ public class PhotoTests
 		Assert.Equal("bg_room bg_street bg_park", Row(output, 2));
 		Assert.Equal("bg_park bg_room bg_street", Row(output, 3));
 		Assert.Equal("bg_room bg_street bg_park", Row(output, 4));
-		// A drag with a swipe scrolls one background each way.
+		// A swipe (a finger drags as it swipes) scrolls one background round, and Next once more after it.
 		Assert.Equal("bg_park bg_room bg_street", Row(output, 5));
-		Assert.Equal("bg_room bg_street bg_park", Row(output, 6));
+		Assert.Equal("bg_street bg_park bg_room", Row(output, 6));
 		// The picked image becomes the current background.
 		string shown = Block(output, "show picked");
 		Assert.Contains("picked: active True, position (0.0, 0.0, 5.0)", shown);

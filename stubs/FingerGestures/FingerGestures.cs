@@ -37,6 +37,9 @@ public static class FingerGestures
 	/// <summary>Half the distance between the two fingers of a pinch when it starts.</summary>
 	const float PinchHalfSpan = 50f;
 
+	/// <summary>How long the finger of a swipe moves, in seconds.</summary>
+	const float SwipeSeconds = 0.05f;
+
 	// Each step of a gesture runs at the start of its own frame, as the library raises its events
 	// from its Update.
 
@@ -72,6 +75,12 @@ public static class FingerGestures
 	/// </summary>
 	public static void SimulateDrag(Vector2 from, Vector2 to)
 	{
+		SimulateDrag(from, to, null);
+	}
+
+	/// <summary>The drag, with lifted (if any) raised after the end in the end's frame.</summary>
+	static void SimulateDrag(Vector2 from, Vector2 to, Action lifted)
+	{
 		GameObject picked = null;
 		Step(() => picked = Down(from, 1));
 		Step(() =>
@@ -84,6 +93,7 @@ public static class FingerGestures
 		{
 			if (OnDragEnd != null) OnDragEnd(to);
 			if (picked != null) picked.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
+			if (lifted != null) lifted();
 		});
 	}
 
@@ -110,12 +120,17 @@ public static class FingerGestures
 		Step(() => { if (OnPinchEnd != null) OnPinchEnd(at - endHalf, at + endHalf); });
 	}
 
-	/// <summary>Finger 0 down at at; next frame a swipe ("left", "right", "up" or "down") at that velocity in pixels a second.</summary>
+	/// <summary>
+	/// Finger 0 swipes from at ("left", "right", "up" or "down") at that velocity in pixels a second:
+	/// it drags that way for SwipeSeconds, and the swipe comes as it lifts, after the drag's end.
+	/// </summary>
 	public static void SimulateSwipe(Vector2 at, string direction, float velocity)
 	{
 		SwipeDirection dir = (SwipeDirection)Enum.Parse(typeof(SwipeDirection), direction, true);
-		Step(() => Down(at, 1));
-		Step(() => { if (OnSwipe != null) OnSwipe(at, dir, velocity); });
+		float d = velocity * SwipeSeconds;
+		Vector2 way = dir == SwipeDirection.Left ? new Vector2(-d, 0f) : dir == SwipeDirection.Right ? new Vector2(d, 0f)
+			: dir == SwipeDirection.Up ? new Vector2(0f, d) : new Vector2(0f, -d);
+		SimulateDrag(at, at + way, () => { if (OnSwipe != null) OnSwipe(at, dir, velocity); });
 	}
 
 	static void Step(Action action)
