@@ -14,7 +14,7 @@ public static class Program
 	public static int Main(string[] pArgs)
 	{
 		Console.OutputEncoding = new System.Text.UTF8Encoding(false);
-		return Run(pArgs, Console.In);
+		return Run(pArgs, new StreamReader(Console.OpenStandardInput(), new System.Text.UTF8Encoding(false)));
 	}
 
 	public static int Run(string[] pArgs, TextReader pInput)

@@ -47,10 +47,10 @@ public class StartTests
 	public void MainMenuMusicAndTheQuitDialog()
 	{
 		string output = GameRun.Start("wait 8;show Button_Music;click Button_Music;show Button_Music;click Button_Music;show Button_Music;"
-			+ "back;wait 1;alert No;wait 1;list;back;wait 1;alert Yes;wait 1", GameRun.NewDataFolder());
+			+ "back;wait 1;alert 否;wait 1;list;back;wait 1;alert 是;wait 1", GameRun.NewDataFolder(), "zh_CN.UTF-8");
 		GameRun.InOrder(output, "sprite btn_music_on", "sprite btn_music_off", "sprite btn_music_on",
-			"Do you want to quit the game?", "> alert No", "Button_Start [Main_Start]",
-			"Do you want to quit the game?", "> alert Yes", "application quit");
+			"确定要退出游戏吗？", "clicked 否", "Button_Start [Main_Start]",
+			"确定要退出游戏吗？", "clicked 是", "application quit");
 	}
 
 	[Fact]
