@@ -136,6 +136,18 @@ public static class Commands
 		{
 			Console.WriteLine("  particles " + particles.name + (particles.isPlaying ? " playing" : " stopped"));
 		}
+		foreach (UIPanel panel in pObject.GetComponentsInChildren<UIPanel>())
+		{
+			Console.WriteLine("  panel " + panel.name + " clip range " + panel.clipRange);
+		}
+		foreach (AudioSource source in pObject.GetComponentsInChildren<AudioSource>())
+		{
+			Console.WriteLine("  audio " + source.name + " clip " + (source.clip != null ? source.clip.name : "none") + (source.isPlaying ? " playing" : " stopped"));
+		}
+		foreach (UIButtonSound sound in pObject.GetComponentsInChildren<UIButtonSound>())
+		{
+			Console.WriteLine("  button sound " + sound.name + (sound.enabled ? " on" : " off"));
+		}
 		Animation animation = pObject.GetComponent<Animation>();
 		if (animation != null)
 		{

@@ -26,9 +26,11 @@ public class StartTests
 	public void SplashLoadsTheCatalogueThenTheMainMenuOpens()
 	{
 		string data = GameRun.NewDataFolder();
-		string output = GameRun.Start("wait 8;list", data);
+		string output = GameRun.Start("wait 1;show UIPanel_LoadingBar;wait 1;show UIPanel_LoadingBar;wait 6;list", data);
+		// The loading bar's clip narrows (from the 800 wide bar) as each part of the catalogue is ready.
 		GameRun.InOrder(output, "[Billing] Google Play billing ready", "create new scene :Splash",
-			"GAME: Global Data is Ready", "GAME: Style Pack Data is Ready", "GAME: Basic Model Data is Ready",
+			"GAME: Global Data is Ready", "clip range (181.8, 0.0, 436.4, 12.0)",
+			"GAME: Style Pack Data is Ready", "GAME: Basic Model Data is Ready", "clip range (400.0, 0.0, 0.0, 12.0)",
 			"create new scene :Main", "PromotionDidFailToLoadInterstitialEvent", "> list", "Button_Start [Main_Start]", "Button_Music [Main_Music]");
 		Assert.Contains("record_version\t2", Prefs(data));
 	}
@@ -46,9 +48,13 @@ public class StartTests
 	[Fact]
 	public void MainMenuMusicAndTheQuitDialog()
 	{
-		string output = GameRun.Start("wait 8;show Button_Music;click Button_Music;show Button_Music;click Button_Music;show Button_Music;"
+		string output = GameRun.Start("wait 8;show Button_Music;show MainController;click Button_Music;show Button_Music;show MainController;"
+			+ "click Button_Music;show Button_Music;show MainController;"
 			+ "back;wait 1;alert 否;wait 1;list;back;wait 1;alert 是;wait 1", GameRun.NewDataFolder(), "zh_CN.UTF-8");
-		GameRun.InOrder(output, "sprite btn_music_on", "sprite btn_music_off", "sprite btn_music_on",
+		// Music turns the background music and the button sounds off, then on again.
+		GameRun.InOrder(output, "sprite btn_music_on", "button sound Button_Music on", "clip game_bg_music playing",
+			"sprite btn_music_off", "button sound Button_Music off", "clip game_bg_music stopped",
+			"sprite btn_music_on", "button sound Button_Music on", "clip game_bg_music playing",
 			"确定要退出游戏吗？", "clicked 否", "Button_Start [Main_Start]",
 			"确定要退出游戏吗？", "clicked 是", "application quit");
 	}

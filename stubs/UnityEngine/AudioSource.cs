@@ -11,6 +11,8 @@ namespace UnityEngine
 		private bool mStarted;
 		private float mTime;
 
+		public bool isPlaying { get { return mIsPlaying; } }
+
 		public void Play()
 		{
 			mStarted = true;
