@@ -134,7 +134,7 @@ public static class Commands
 		}
 		foreach (ParticleSystem particles in pObject.GetComponentsInChildren<ParticleSystem>())
 		{
-			Console.WriteLine("  particles " + particles.name + (particles.isPlaying ? " playing" : " stopped"));
+			Console.WriteLine("  particles " + particles.name + (particles.isPlaying ? " playing" : " stopped") + ", emission rate " + particles.emissionRate.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
 		}
 		foreach (UIPanel panel in pObject.GetComponentsInChildren<UIPanel>())
 		{

@@ -43,6 +43,19 @@ public class PhotoTests
 		return string.Join(" ", row);
 	}
 
+	/// <summary>The emission rates of the playing dress flashes printed in that text.</summary>
+	public static float[] FlashRates(string pShown)
+	{
+		MatchCollection found = Regex.Matches(pShown, @"dress_flash_effect\(Clone\) playing, emission rate ([\d.]+)");
+		Assert.NotEqual(0, found.Count);
+		float[] rates = new float[found.Count];
+		for (int i = 0; i < rates.Length; i++)
+		{
+			rates[i] = float.Parse(found[i].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		return rates;
+	}
+
 	static Texture2D Shot(string pData)
 	{
 		Texture2D shot = new Texture2D(2, 2);
@@ -72,7 +85,7 @@ public class PhotoTests
 		string output = GameRun.Start(ToCamera
 			+ "show Scene_Background_Root;click Photo_SwitchCamera;wait 3;show Scene_Background_Root;"
 			+ "show Character;click Photo_Pose;show Character;"
-			+ "click Photo_Effect;show Scene_Character_ParticleEffect;click Photo_Effect;show Scene_Character_ParticleEffect;"
+			+ "click Photo_Effect;show Scene_Character_ParticleEffect;wait 0.1;show Character;click Photo_Effect;show Scene_Character_ParticleEffect;"
 			+ "drag 512 300 612 350;show Scene_Character_Root;drag2 612 350 662 350;show Character;"
 			+ "pinch 612 350 5000;show Scene_Character_Root;pinch 612 350 -5000;show Scene_Character_Root;"
 			+ "click Photo_Shoot;wait 2;back;wait 2;back;wait 6;show Scene_Character_Root;list", GameRun.NewDataFolder());
@@ -87,9 +100,14 @@ public class PhotoTests
 		// Effect cycles from the suit effect: the dressed items' flash first (the suit effect stays off), then the suit effect.
 		Assert.Contains("stopped", Block(output, "show Scene_Character_ParticleEffect"));
 		Assert.Contains("playing", Block(output, "show Scene_Character_ParticleEffect", 1));
+		// A photo's flash takes four times the Dress flash's ratios: 50 a second times 4 to 8.
+		foreach (float rate in FlashRates(Block(output, "show Character", 2)))
+		{
+			Assert.InRange(rate, 200f, 400f);
+		}
 		// Drag moves the character, two fingers turn it, pinch scales it within 0.5 to 3.
 		Assert.Contains("position (0.7, 0.3, 0.0)", Block(output, "show Scene_Character_Root"));
-		Assert.Contains("rotation (0.0, 310.0, 0.0)", Block(output, "show Character", 2));
+		Assert.Contains("rotation (0.0, 310.0, 0.0)", Block(output, "show Character", 3));
 		Assert.Contains("scale (3.0, 3.0, 3.0)", Block(output, "show Scene_Character_Root", 1));
 		Assert.Contains("scale (0.5, 0.5, 0.5)", Block(output, "show Scene_Character_Root", 2));
 		// Shoot takes the photo; back closes its popup, back again returns to Dress with the character put back.

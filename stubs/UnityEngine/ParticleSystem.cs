@@ -7,6 +7,8 @@ namespace UnityEngine
 		public bool loop = true;
 		// Seconds one cycle lasts.
 		public float duration = 5f;
+		// Particles emitted a second.
+		public float emissionRate = 10f;
 
 		private bool mIsPlaying;
 		private bool mStarted;

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Random (UnityEngine): seeded random numbers (int Range excludes its max).
+// Stand-in for the engine's Random (UnityEngine): seeded random numbers (int Range excludes its max, float Range includes it).
 namespace UnityEngine
 {
 	public static class Random
@@ -23,6 +23,12 @@ namespace UnityEngine
 		{
 			if (max <= min) return min;
 			return sRandom.Next(min, max);
+		}
+
+		// Between min and max, both included.
+		public static float Range(float min, float max)
+		{
+			return min + (max - min) * value;
 		}
 	}
 }
