@@ -90,6 +90,8 @@ public static class Program
 				Console.WriteLine("command failed: " + e);
 			}
 		}
+		// The app quits (quit, the end of input or Application.Quit): the engine saves the prefs.
+		PlayerPrefs.Save();
 		if (EngineHost.QuitRequested)
 		{
 			Console.WriteLine("application quit");

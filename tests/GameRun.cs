@@ -24,7 +24,11 @@ public static class GameRun
 		return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(pThisFile)), "Assets");
 	}
 
-	public static string Start(string pScript, string pData, string pLang = "C", string pExtraArgs = "")
+	/// <summary>
+	/// With pWhileRunning, the run stays open after the script's last command while pWhileRunning
+	/// runs; then the input ends.
+	/// </summary>
+	public static string Start(string pScript, string pData, string pLang = "C", string pExtraArgs = "", Action pWhileRunning = null)
 	{
 		string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "player.exe");
 		ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" --data \"" + pData + "\" --assets \"" + Assets + "\" " + pExtraArgs);
@@ -37,8 +41,21 @@ public static class GameRun
 		{
 			var error = process.StandardError.ReadToEndAsync();
 			process.StandardInput.Write(pScript.Replace(";", "\n") + "\n");
+			string output = "";
+			if (pWhileRunning != null)
+			{
+				// The start echoes the next command only once the last one is done.
+				process.StandardInput.Write("wait 0\n");
+				process.StandardInput.Flush();
+				string line;
+				while ((line = process.StandardOutput.ReadLine()) != null && line != "> wait 0")
+				{
+					output += line + "\n";
+				}
+				pWhileRunning();
+			}
 			process.StandardInput.Close();
-			string output = process.StandardOutput.ReadToEnd();
+			output += process.StandardOutput.ReadToEnd();
 			process.WaitForExit();
 			return output + error.Result;
 		}

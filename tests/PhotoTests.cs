@@ -47,7 +47,7 @@ public class PhotoTests
 	public static float[] FlashRates(string pShown)
 	{
 		MatchCollection found = Regex.Matches(pShown, @"dress_flash_effect\(Clone\) playing, emission rate ([\d.]+)");
-		Assert.NotEqual(0, found.Count);
+		Assert.NotEmpty(found);
 		float[] rates = new float[found.Count];
 		for (int i = 0; i < rates.Length; i++)
 		{

@@ -60,12 +60,16 @@ public class StartTests
 	}
 
 	[Fact]
-	public void PauseAndResumeReachTheGame()
+	public void PauseAndResumeReachTheGameAndThePauseSavesTheRecord()
 	{
-		string data = GameRun.NewDataFolder();
-		string output = GameRun.Start("wait 8;pause;resume;wait 1", data);
+		string output = GameRun.Start("wait 8;pause;resume;wait 1", GameRun.NewDataFolder());
 		GameRun.InOrder(output, "> pause", "OnApplicationPause : True", "[Ads] paused", "> resume", "OnApplicationPause : False", "[Ads] resumed");
-		Assert.Contains("record_version", Prefs(data));
+
+		// While the run goes on, the file holds the hint flag of the drag just used.
+		string data = GameRun.NewDataFolder();
+		string whilePaused = null;
+		GameRun.Start("wait 8;click Button_Start;wait 5;drag 512 300 612 300;wait 1;pause", data, "C", "", () => whilePaused = Prefs(data));
+		Assert.Contains("gesture_dress_drag_used\t1", whilePaused);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the engine's PlayerPrefs (UnityEngine): keys kept in DataFolder/persistent/playerprefs.txt, written on every change and read at EngineHost.Setup.
+// Stand-in for the engine's PlayerPrefs (UnityEngine): keys kept in memory, written to DataFolder/persistent/playerprefs.txt on Save (the start saves when the app quits) and read at EngineHost.Setup.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value)
 		{
 			sValues[key] = value;
-			Write();
 		}
 
 		public static string GetString(string key)
@@ -43,16 +42,10 @@ namespace UnityEngine
 		public static void SetString(string key, string value)
 		{
 			sValues[key] = value ?? "";
-			Write();
-		}
-
-		public static void Save()
-		{
-			Write();
 		}
 
 		// One line a key: "i" or "s", a tab, the escaped key, a tab, the escaped value.
-		static void Write()
+		public static void Save()
 		{
 			if (EngineHost.DataFolder == null) return;
 			StringBuilder sb = new StringBuilder();
