@@ -96,10 +96,7 @@ public class DressGlobalInfo : ScriptableObject {
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found <style_pack_infos> node !");
 			return false;
 		}
-		// A missing base_url makes the indexer return null and .Value throws before the null check
-		// below, so that check only catches a present attribute with a null value, which
-		// XmlAttribute never has.
-		stylePackBaseUrl = typedNode.Attributes["base_url"].Value;
+		stylePackBaseUrl = typedNode.Attributes["base_url"]?.Value;
 		if (stylePackBaseUrl == null)
 		{
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found [base_url] in <" + typedNode.Name + "> !");
@@ -158,7 +155,7 @@ public class DressGlobalInfo : ScriptableObject {
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found <model_pack_infos> node !");
 			return false;
 		}
-		modelPackBaseUrl = typedNode.Attributes["base_url"].Value;
+		modelPackBaseUrl = typedNode.Attributes["base_url"]?.Value;
 		if (modelPackBaseUrl == null)
 		{
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found [base_url] in <" + typedNode.Name + "> !");
@@ -208,7 +205,7 @@ public class DressGlobalInfo : ScriptableObject {
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found <skin_pack_infos> node !");
 			return false;
 		}
-		skinPackBaseUrl = typedNode.Attributes["base_url"].Value;
+		skinPackBaseUrl = typedNode.Attributes["base_url"]?.Value;
 		if (skinPackBaseUrl == null)
 		{
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found [base_url] in <" + typedNode.Name + "> !");
@@ -258,7 +255,7 @@ public class DressGlobalInfo : ScriptableObject {
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found <bg_infos> node !");
 			return false;
 		}
-		bgBaseUrl = typedNode.Attributes["base_url"].Value;
+		bgBaseUrl = typedNode.Attributes["base_url"]?.Value;
 		if (bgBaseUrl == null)
 		{
 			Debug.LogError("DressGlobalInfo->initFromXmlNode: can NOT found [base_url] in <" + typedNode.Name + "> !");

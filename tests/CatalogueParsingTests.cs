@@ -56,6 +56,11 @@ public class CatalogueParsingTests
 	[InlineData("category_infos")]
 	public void GlobalInfoFailsOnAMissingOrEmptyGroup(string pGroup)
 	{
+		// A download group without base_url is rejected; categories have none.
+		XmlElement bare = (XmlElement)Xml(GlobalXml).SelectSingleNode(pGroup);
+		bare.RemoveAttribute("base_url");
+		Assert.Equal(pGroup == "category_infos", new DressGlobalInfo().initFromXmlNode(bare.ParentNode));
+
 		XmlNode root = Xml(GlobalXml);
 		XmlNode group = root.SelectSingleNode(pGroup);
 
