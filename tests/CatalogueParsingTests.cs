@@ -20,7 +20,7 @@ public class CatalogueParsingTests
 		"<model_pack_infos base_url='http://h/model/'><model_pack_info id='1' name='basic_01' version='1' path='basic_01' embedded='true'/></model_pack_infos>" +
 		"<skin_pack_infos base_url='http://h/skin/'><skin_pack_info id='1' name='skin' version='1' path='skin' embedded='true'/></skin_pack_infos>" +
 		"<bg_infos base_url='http://h/bg/'><bg_info id='1' name='bg_park' version='1' path='bg_park' embedded='true'/></bg_infos>" +
-		"<category_infos><category_info name='Top' weight='3' focus_pos='0,1.5,-2' focus_scale='2' spec_anims='wave, jump ,,spin'/>" +
+		"<category_infos><category_info name='Top' weight='3' focus_pos='0,1.5,-2' focus_scale='2' focus_angle='30' spec_anims='wave, jump ,,spin'/>" +
 		"<category_info name='Shoe' weight='1'/></category_infos>" +
 		"</global>";
 
@@ -43,6 +43,7 @@ public class CatalogueParsingTests
 		Assert.Equal(3, top.weight);
 		Assert.Equal(new Vector3(0f, 1.5f, -2f), top.focusPos);
 		Assert.Equal(2f, top.focusScale);
+		Assert.Equal(30f, top.focusAngle);
 		Assert.Equal(new[] { "wave", "jump", "spin" }, top.specAnims);
 		Assert.Equal(Vector3.zero, info.categoryInfos[1].focusPos);
 		Assert.Null(info.categoryInfos[1].specAnims);
@@ -93,6 +94,8 @@ public class CatalogueParsingTests
 
 		Assert.Equal("casual", pack.name);
 		Assert.Equal(3, pack.items.Length);
+		Assert.Equal(7, pack.items[0].id);
+		Assert.Equal("Shoe", pack.items[2].category);
 		Assert.Equal(new[] { "casual_01", "basic_01" }, pack.modelPacks);
 		Assert.Equal(new[] { "bg_park" }, pack.prioBgs);
 		Assert.Equal(new[] { "s1", "s2" }, pack.items[0].inSuits);
@@ -109,9 +112,11 @@ public class CatalogueParsingTests
 	public void SkinPackNeedsAnItemButNoAtlas()
 	{
 		DressSkinPackInfo pack = new DressSkinPackInfo();
-		Assert.True(pack.initFromXmlNode(Xml("<skin_pack name='skins'><item name='white' icon='s_white' is_basic='true'/><item name='tan'/></skin_pack>")));
+		Assert.True(pack.initFromXmlNode(Xml("<skin_pack name='skins'><item name='white' icon='s_white' in_uiatlas='a_skin' is_basic='true'/><item name='tan'/></skin_pack>")));
 		Assert.Equal(2, pack.items.Length);
 		Assert.True(pack.items[0].isBasic);
+		Assert.Equal("s_white", pack.items[0].icon);
+		Assert.Equal("a_skin", pack.items[0].iconInUiAtlas);
 		Assert.Null(pack.items[1].icon);
 		Assert.Empty(pack.GetAllNeededUIAtlases());
 
@@ -125,6 +130,7 @@ public class CatalogueParsingTests
 		"<property><texture _MainTex='top_d2'/></property>" +
 		"<property skin='tan'><texture _SkinTex='skin_tan'/><texture _MainTex='top_d'/></property></material></item>" +
 		"<item name='shoe_a' asset_name='shoe_a'><material shader='Custom/Dress'><property skin='white'><texture _MainTex='shoe_d'/></property></material></item>" +
+		"<item name='shoe_b' asset_name='shoe_a'><material shader='Custom/Dress'><property><texture _MainTex='shoe_d'/></property></material></item>" +
 		"<item name='broken' asset_name='broken'/>" +
 		"<asset name='top_a' model='top_mesh' in_file='tops'><slot name='Body' layer='101'/><slot name='Arm' layer='1'/><slot name='Tail' layer='1'/></asset>" +
 		"<asset name='shoe_a' model='shoe_mesh' in_file='shoes'/>" +
@@ -138,7 +144,8 @@ public class CatalogueParsingTests
 		Assert.True(pack.initFromXmlNode(Xml(ModelXml)));
 
 		// The item without a material is dropped.
-		Assert.Equal(2, pack.items.Length);
+		Assert.Equal(3, pack.items.Length);
+		Assert.Equal("shoe_a", pack.items[2].assetName);
 		DressMaterialInfo material = pack.items[0].materialInfo;
 		Assert.Equal("Unlit/Texture", material.shaderName);
 		Assert.Equal(new[] { "top_d" }, material.commonPropertyInfo.textures);
