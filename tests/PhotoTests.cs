@@ -56,10 +56,16 @@ public class PhotoTests
 		return rates;
 	}
 
+	/// <summary>The shot: the one PNG in the data folder's cache.</summary>
+	static string ShotPath(string pData)
+	{
+		return Assert.Single(Directory.GetFiles(Path.Combine(pData, "cache"), "*.png"));
+	}
+
 	static Texture2D Shot(string pData)
 	{
 		Texture2D shot = new Texture2D(2, 2);
-		Assert.True(shot.LoadImage(File.ReadAllBytes(Path.Combine(pData, "cache", "cocodressup3d.png"))));
+		Assert.True(shot.LoadImage(File.ReadAllBytes(ShotPath(pData))));
 		return shot;
 	}
 
@@ -169,16 +175,17 @@ public class PhotoTests
 		Assert.DoesNotContain("Share_SinaWeibo", popup);
 
 		// Album: the photo in the gallery, and the dialog saying so.
-		byte[] shot = File.ReadAllBytes(Path.Combine(data, "cache", "cocodressup3d.png"));
-		Assert.Equal(shot, File.ReadAllBytes(Path.Combine(data, "gallery", "cocodressup3d.png")));
+		string shotPath = ShotPath(data), shotName = Path.GetFileName(shotPath);
+		byte[] shot = File.ReadAllBytes(shotPath);
+		Assert.Equal(shot, File.ReadAllBytes(Path.Combine(data, "gallery", shotName)));
 		GameRun.InOrder(output, "> click Share_PhotoAlbum", "[Dialog] Info: The photo has been saved to the album.", "> click Share_Mail");
 		// Mail and Contest: mails with the photo in the outbox.
 		string outbox = Path.Combine(data, "outbox");
-		Assert.Contains("To: \nSubject: My new look\nHTML: true\nAttachment: mail-1-cocodressup3d.png", File.ReadAllText(Path.Combine(outbox, "mail-1.txt")));
+		Assert.Contains("To: \nSubject: My new look\nHTML: true\nAttachment: mail-1-" + shotName, File.ReadAllText(Path.Combine(outbox, "mail-1.txt")));
 		Assert.Contains("To: contest@example.com\n", File.ReadAllText(Path.Combine(outbox, "mail-2.txt")));
-		Assert.Equal(shot, File.ReadAllBytes(Path.Combine(outbox, "mail-2-cocodressup3d.png")));
+		Assert.Equal(shot, File.ReadAllBytes(Path.Combine(outbox, "mail-2-" + shotName)));
 		// Facebook waits for the share answer and reports it; back during the share cancels it.
-		GameRun.InOrder(output, "[Share] Facebook: image " + Path.Combine(data, "cache", "cocodressup3d.png"),
+		GameRun.InOrder(output, "[Share] Facebook: image " + shotPath,
 			"> share ok", "Your photo has been shared on Facebook.",
 			"> share cancel", "Sharing on Facebook was cancelled.",
 			"> share fail offline", "Sharing on Facebook failed.",

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -9,8 +10,10 @@ using Xunit;
 /// </summary>
 public class StoreTests
 {
-	internal const string Sku = "com.ixvomex.coco3ddressup_googleplay.";
 	const string ToDress = "wait 8;click Button_Start;wait 5;";
+	/// <summary>The product ids' prefix, as the Store's first tile (All) shows it.</summary>
+	internal static readonly string Sku = Regex.Match(GameRun.Start(ToDress + "click Hud_Store;wait 3;list", GameRun.NewDataFolder()),
+		@"000 StoreProduct - (\S+)all").Groups[1].Value;
 
 	internal static string Tile(int pIndex, string pProduct)
 	{
