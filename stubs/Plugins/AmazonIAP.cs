@@ -1,17 +1,11 @@
-// Stand-in for the Amazon billing plugin (AmazonIAP): every product listed with a price; purchases answer unpaid
-// (failed) unless a test's own call MarkPaid(sku) marked the product paid.
+// Stand-in for the Amazon billing plugin (AmazonIAP): every product listed with a price; purchases always answer
+// unpaid (failed).
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class AmazonIAP {
-	private const string Store = "amazon";
 	private const string Price = "$0.99";
-
-	// Test-only: marks a product paid for the current data folder (in memory only).
-	public static void MarkPaid(string pSku) {
-		PluginTestAccount.MarkPaid(Store, pSku);
-	}
 
 	public static void initiateItemDataRequest(string[] pSkus) {
 		List<AmazonItem> lItems = new List<AmazonItem>();
@@ -26,29 +20,7 @@ public static class AmazonIAP {
 	}
 
 	public static void initiatePurchaseRequest(string pSku) {
-		if (PluginTestAccount.IsPaid(Store, pSku)) {
-			AmazonReceipt lReceipt = Receipt(pSku);
-			PluginLog.Line("[Billing] purchase of " + pSku + ": paid");
-			EngineHost.Post(() => AmazonIAPManager.RaisePurchaseSuccessful(lReceipt));
-		} else {
-			PluginLog.Line("[Billing] purchase of " + pSku + ": not paid");
-			EngineHost.Post(() => AmazonIAPManager.RaisePurchaseFailed("Purchase not paid"));
-		}
-	}
-
-	internal static List<AmazonReceipt> PaidReceipts() {
-		List<AmazonReceipt> lReceipts = new List<AmazonReceipt>();
-		foreach (string lSku in PluginTestAccount.PaidSkus(Store)) {
-			lReceipts.Add(Receipt(lSku));
-		}
-		return lReceipts;
-	}
-
-	private static AmazonReceipt Receipt(string pSku) {
-		Hashtable lReceipt = new Hashtable();
-		lReceipt["type"] = "ENTITLED";
-		lReceipt["token"] = "test-token";
-		lReceipt["sku"] = pSku;
-		return new AmazonReceipt(lReceipt);
+		PluginLog.Line("[Billing] purchase of " + pSku + ": not paid");
+		EngineHost.Post(() => AmazonIAPManager.RaisePurchaseFailed("Purchase not paid"));
 	}
 }

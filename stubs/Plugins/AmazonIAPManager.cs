@@ -1,5 +1,5 @@
 // Stand-in for the Amazon billing plugin's event manager (AmazonIAPManager): on start the SDK is available (not in
-// test mode) and the purchase updates list the products a test marked paid.
+// test mode) and the purchase updates list no receipts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,16 +18,12 @@ public class AmazonIAPManager : MonoBehaviour {
 		PluginLog.Line("[Billing] Amazon billing ready");
 		EngineHost.Post(() => {
 			if (onSdkAvailableEvent != null) onSdkAvailableEvent(false);
-			if (purchaseUpdatesRequestSuccessfulEvent != null) purchaseUpdatesRequestSuccessfulEvent(new List<string>(), AmazonIAP.PaidReceipts());
+			if (purchaseUpdatesRequestSuccessfulEvent != null) purchaseUpdatesRequestSuccessfulEvent(new List<string>(), new List<AmazonReceipt>());
 		});
 	}
 
 	internal static void RaiseItemDataRequestFinished(List<string> pUnavailableSkus, List<AmazonItem> pItems) {
 		if (itemDataRequestFinishedEvent != null) itemDataRequestFinishedEvent(pUnavailableSkus, pItems);
-	}
-
-	internal static void RaisePurchaseSuccessful(AmazonReceipt pReceipt) {
-		if (purchaseSuccessfulEvent != null) purchaseSuccessfulEvent(pReceipt);
 	}
 
 	internal static void RaisePurchaseFailed(string pError) {

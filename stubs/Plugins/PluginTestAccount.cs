@@ -1,4 +1,4 @@
-// Shared helper of the billing stand-ins (stubs/Plugins): the products a test's own in-process call has marked paid.
+// Helper of the Google billing stand-in (stubs/Plugins): the products a test's own in-process call has marked paid.
 // Marks are kept in memory only, per store and per data folder (the "account"), so a new data folder starts unpaid.
 using System.Collections.Generic;
 using UnityEngine;
