@@ -105,7 +105,6 @@ public static class Levels
 		camera.orthographic = true;
 		camera.orthographicSize = Screen.height / 2f;
 		camera.nearClipPlane = -10f;
-		camera.farClipPlane = 10f;
 		camera.cullingMask = 1 << UILayer;
 		camera.depth = 1f;
 		return camera;

@@ -77,7 +77,7 @@ public class SampleComponentTests
 	[Fact]
 	public void EquipItemsSkipsUnknownIdsWarnsAndRemovesItself()
 	{
-		Sword();
+		InvBaseItem sword = Sword();
 		GameObject hero = new GameObject("Hero");
 		hero.AddComponent<EquipItems>().itemIDs = new[] { 9, 1 };
 		GameObject empty = new GameObject("Empty");
@@ -97,7 +97,7 @@ public class SampleComponentTests
 
 		Assert.Contains("Warning: Can't resolve the item ID of 9", log.ToString());
 		InvGameItem item = hero.GetComponent<InvEquipment>().GetItem(InvBaseItem.Slot.Weapon);
-		Assert.Equal(1, item.baseItemID);
+		Assert.Same(sword, item.baseItem);
 		Assert.InRange(item.itemLevel, 1, 50);
 		Assert.Null(hero.GetComponent<EquipItems>());
 		Assert.Null(empty.GetComponent<EquipItems>());
@@ -136,7 +136,7 @@ public class SampleComponentTests
 
 		bagSlot.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		InvGameItem held = UIItemSlot.draggedItem;
-		Assert.Equal(1, held.baseItemID);
+		Assert.Same(sword, held.baseItem);
 		loneEquipment.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		Assert.Same(held, UIItemSlot.draggedItem);
 		loneStorage.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

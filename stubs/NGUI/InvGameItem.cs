@@ -1,38 +1,33 @@
 // Stand-in for NGUI's inventory example InvGameItem (replacement): one item owned: its base item, quality and level.
 public class InvGameItem
 {
-	/// <summary>Twelve qualities, worst first.</summary>
+	/// <summary>Twelve qualities, worst first (EquipItems and EquipRandomItem pick one at random).</summary>
 	public enum Quality
 	{
-		Broken,
-		Cursed,
-		Damaged,
-		Worn,
-		Sturdy,
-		Polished,
-		Improved,
-		Crafted,
-		Superior,
-		Enchanted,
-		Epic,
-		Legendary,
+		Worst,
+		Poor,
+		Weak,
+		Plain,
+		Fair,
+		Decent,
+		Good,
+		Fine,
+		Great,
+		Rare,
+		Superb,
+		Best,
 	}
 
 	int mBaseItemID;
 	InvBaseItem mBaseItem;
 
-	public Quality quality = Quality.Sturdy;
+	public Quality quality;
 	public int itemLevel = 1;
 
 	public InvGameItem(int id, InvBaseItem baseItem)
 	{
 		mBaseItemID = id;
 		mBaseItem = baseItem;
-	}
-
-	public int baseItemID
-	{
-		get { return mBaseItemID; }
 	}
 
 	/// <summary>The given base item, else the one the database has under the ID.</summary>
