@@ -133,6 +133,7 @@ public static class SampleLevel
 /// <summary>
 /// On the touchable cube: logs the toolbox messages it gets, puts what a tap picked on the sample's
 /// status text, and moves the cube under the finger while it is dragged.
+/// The move plays the part of the touch library's drag component, which DragTrail's line follows.
 /// </summary>
 public class SampleTouchLog : MonoBehaviour
 {
