@@ -55,7 +55,8 @@ public class DressTests
 			"remove dress item:top_basic", "top_tshirt, model - top_tshirt_mesh, in file - basic_01_models", "add dress item:top_tshirt",
 			"> show top_tshirt", "top_tshirt: active True", "particles dress_flash_effect(Clone) playing",
 			"> show " + Tshirt, "sprite icon_select",
-			"> click " + Tshirt, "remove dress item:top_tshirt", "add dress item:top_basic", "> show " + Tshirt, "sprite icon_top_tshirt\n  alpha");		// The flash's base rate of 50 a second, times a ratio between 1 and 2 (so more than the base).
+			"> click " + Tshirt, "remove dress item:top_tshirt", "add dress item:top_basic", "> show " + Tshirt, "sprite icon_top_tshirt\n  alpha");
+		// The flash's base rate of 50 a second, times a ratio between 1 and 2 (so more than the base).
 		Assert.InRange(PhotoTests.FlashRates(GameRun.Between(output, "show top_tshirt", "show " + Tshirt))[0], 50.1f, 100f);
 	}
 
