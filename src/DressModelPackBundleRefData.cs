@@ -151,7 +151,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			mLoadedModels.Add(pModelName, new RCObject<DressModelHolder>(pDressModelHolder));
 		}
 
-		return mLoadedModels[pModelName] != null;
+		return mLoadedModels[pModelName].ObjectEnerty != null;
 	}
 
 	public DressModelHolder UseModel(string pModelName)
@@ -207,7 +207,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			mLoadedTextures.Add(pTextureName, new RCObject<Texture2D>(pTexture));
 		}
 		
-		return mLoadedTextures[pTextureName] != null;
+		return mLoadedTextures[pTextureName].ObjectEnerty != null;
 	}
 	
 	public Texture2D UseTexture(string pTextureName)
@@ -257,12 +257,12 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			mLoadedMaterials = new Dictionary<string, RCObject<Material>>();
 		}
 
-		string pMatName = pShaderName.Replace(Path.DirectorySeparatorChar, '_');
+		string pMatName = pShaderName.Replace('/', '_');
 
 		if (!mLoadedMaterials.ContainsKey(pMatName))
 		{
 			Material pMat = mAssetBundle.Load(pMatName, typeof(Material)) as Material;
-			Shader pShader = Shader.Find(pMat.shader.name);
+			Shader pShader = (pMat != null) ? Shader.Find(pMat.shader.name) : null;
 			if (pShader != null)
 			{
 				pMat.shader = pShader;
@@ -271,12 +271,12 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			mLoadedMaterials.Add(pMatName, new RCObject<Material>(pMat));
 		}
 		
-		return mLoadedMaterials[pMatName] != null;
+		return mLoadedMaterials[pMatName].ObjectEnerty != null;
 	}
 	
 	public Material UseMaterial(string pShaderName)
 	{
-		string pMatName = pShaderName.Replace(Path.DirectorySeparatorChar, '_');
+		string pMatName = pShaderName.Replace('/', '_');
 
 		if (!mLoadedMaterials.ContainsKey(pMatName))
 		{
@@ -296,7 +296,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 	
 	public void UnuseMaterial(string pShaderName)
 	{
-		string pMatName = pShaderName.Replace(Path.DirectorySeparatorChar, '_');
+		string pMatName = pShaderName.Replace('/', '_');
 
 		if (!mLoadedMaterials.ContainsKey(pMatName))
 		{

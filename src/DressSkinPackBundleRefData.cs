@@ -41,6 +41,11 @@ public class DressSkinPackBundleRefData : AssetBundleRefData
 		{
 			foreach (var pObj in mLoadedUiAtlasObjs.Values)
 			{
+				if (pObj == null)
+				{
+					continue;
+				}
+
 				UIAtlas pUIAtlas = pObj.GetComponent<UIAtlas>();
 				Resources.UnloadAsset(pUIAtlas.spriteMaterial);
 				Resources.UnloadAsset(pUIAtlas.texture);
@@ -83,12 +88,15 @@ public class DressSkinPackBundleRefData : AssetBundleRefData
 			GameObject pObj = mAssetBundle.Load(pName, typeof(GameObject)) as GameObject;
 			mLoadedUiAtlasObjs.Add(pName, pObj);
 			
-			UIAtlas pUiAtlas = pObj.GetComponent<UIAtlas>();
-			Shader pShader = Shader.Find(pUiAtlas.spriteMaterial.shader.name);
-			
-			if (pShader != null)
+			if (pObj != null)
 			{
-				pUiAtlas.spriteMaterial.shader = pShader;
+				UIAtlas pUiAtlas = pObj.GetComponent<UIAtlas>();
+				Shader pShader = Shader.Find(pUiAtlas.spriteMaterial.shader.name);
+				
+				if (pShader != null)
+				{
+					pUiAtlas.spriteMaterial.shader = pShader;
+				}
 			}
 		}
 		

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml;
 using Xunit;
 
 // Jobs 4 to 8 (the Dress scene) through the start, and the rules they rest on.
@@ -25,6 +26,24 @@ public class DressTests
 	static string Dress(string pIcon, string pCategory)
 	{
 		return "click " + pCategory + ";wait 1;click " + pIcon + ";wait 3;";
+	}
+
+	/// <summary>A copy of the Assets folder with one named asset taken out of one catalogue bundle.</summary>
+	static string AssetsWithout(string pBundle, string pAsset)
+	{
+		string copy = GameRun.NewDataFolder();
+		foreach (string file in Directory.GetFiles(GameRun.Assets, "*", SearchOption.AllDirectories))
+		{
+			string target = copy + file.Substring(GameRun.Assets.Length);
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
+		}
+		string path = Path.Combine(copy, "StreamingAssets", "catalogue", pBundle);
+		XmlDocument bundle = new XmlDocument();
+		bundle.Load(path);
+		bundle.DocumentElement.RemoveChild(bundle.DocumentElement.SelectSingleNode("*[@name='" + pAsset + "']"));
+		bundle.Save(path);
+		return copy;
 	}
 
 	// Job 4.
@@ -130,6 +149,22 @@ public class DressTests
 		GameRun.InOrder(chinese, "Hud_Contest", "Hud_MoreGames", "Hud_SinaWeibo [Info_SinaWeibo]");
 		Assert.DoesNotContain("Hud_Facebook", chinese);
 		Assert.DoesNotContain("Hud_Twitter", chinese);
+	}
+
+	// A model, texture, material or skin atlas that its bundle lacks is not loaded: the item stays
+	// off and the skin icons stay closed, with no error.
+	[Theory]
+	[InlineData("model/basic_01.bundle", "top_tshirt", Top, Tshirt, "top_tshirt")]
+	[InlineData("model/basic_01.bundle", "bottom_jeans_d", Bottom, Jeans, "bottom_jeans")]
+	[InlineData("model/basic_01.bundle", "Transparent_Diffuse", GlassesCategory, Glasses, "glasses_round")]
+	[InlineData("skin/skins_01.bundle", "uiatlas_icon_skins_01", Skins, "skin_02", "skin_02")]
+	public void AnAssetItsBundleLacksIsNotLoaded(string pBundle, string pAsset, string pCategory, string pIcon, string pItem)
+	{
+		string output = GameRun.Start(ToDress + Dress(pIcon, pCategory), GameRun.NewDataFolder(), "C",
+			"--assets \"" + AssetsWithout(pBundle, pAsset) + "\"");
+		Assert.Contains("add dress item:shoe_basic", output);
+		Assert.DoesNotContain("NullReferenceException", output);
+		Assert.DoesNotContain("add dress item:" + pItem, output);
 	}
 
 	// Items clash only on a shared slot and layer; a basic item comes back when its slot empties.
