@@ -115,14 +115,14 @@ public class ImagePhotoSceneManager : GameSceneManager
                 mBackgroundScrollTime = 0.0f;
                 // Moving one spacing from the current target lets repeated presses queue several
                 // steps. The lerp restarts over 3 seconds.
-                mBackgroundScrollTargetDistance -= mBackgroundSpacingX;
+                mBackgroundScrollTargetDistance += mBackgroundSpacingX;
                 break;
 
             case GameHudButtonId.Photo_NextBackground:
                 mBackgroundIsMoving = true;
                 mBackgroundScrollTotalTime = 3.0f;
                 mBackgroundScrollTime = 0.0f;
-                mBackgroundScrollTargetDistance += mBackgroundSpacingX;
+                mBackgroundScrollTargetDistance -= mBackgroundSpacingX;
                 break;
 
             case GameHudButtonId.Photo_Shoot:
@@ -648,7 +648,7 @@ public class ImagePhotoSceneManager : GameSceneManager
             // Each new left background takes the asset before the current first one and is
             // prepended, so the asset order runs left to right.
             LinkedListNode<AssetRefData> pAssetDataNode = GetPrevAssetDataNode(mShowedBackgrounds.First.Value.LinkedAssetDataNode);
-            SceneBackground pSceneBackground = GenerateBackground(sceneBackgroundObjectPrefab, pAssetDataNode, -i, true);
+            SceneBackground pSceneBackground = GenerateBackground(sceneBackgroundObjectPrefab, pAssetDataNode, -(i + 1), true);
 
             pOriginPos.x -= mBackgroundSpacingX;
             pSceneBackground.UiBackground.transform.position = pOriginPos;
@@ -662,7 +662,7 @@ public class ImagePhotoSceneManager : GameSceneManager
         for (int i = 0; i < backgroundPreloadedMaxCountPreSide; i++)
         {
             LinkedListNode<AssetRefData> pAssetDataNode = GetNextAssetDataNode(mShowedBackgrounds.Last.Value.LinkedAssetDataNode);
-            SceneBackground pSceneBackground = GenerateBackground(sceneBackgroundObjectPrefab, pAssetDataNode, i, true);
+            SceneBackground pSceneBackground = GenerateBackground(sceneBackgroundObjectPrefab, pAssetDataNode, i + 1, true);
 
             pOriginPos.x += mBackgroundSpacingX;
             pSceneBackground.UiBackground.transform.position = pOriginPos;

@@ -138,14 +138,18 @@ public class PhotoTests
 			+ "click Photo_Album;wait 1;pick " + picked + ";wait 3;show picked;"
 			+ "click Photo_Shoot;wait 2;back;wait 2;back;wait 6;list", data);
 
-		// The basic outfit's style pack favours the room; the three backgrounds scroll round both ways.
+		// The basic outfit's style pack favours the room, drawn over its neighbours on the left and under those on the right.
 		Assert.Equal("bg_park bg_room bg_street", Row(output, 0));
-		Assert.Equal("bg_street bg_park bg_room", Row(output, 1));
-		Assert.Equal("bg_room bg_street bg_park", Row(output, 2));
+		Assert.Contains("depth -1", Block(output, "show bg_park"));
+		Assert.Contains("depth 0", Block(output, "show bg_room"));
+		Assert.Contains("depth 1", Block(output, "show bg_street"));
+		// Next brings in the one on the right, Prev the one on the left; the three scroll round both ways.
+		Assert.Equal("bg_room bg_street bg_park", Row(output, 1));
+		Assert.Equal("bg_street bg_park bg_room", Row(output, 2));
 		Assert.Equal("bg_park bg_room bg_street", Row(output, 3));
-		Assert.Equal("bg_room bg_street bg_park", Row(output, 4));
+		Assert.Equal("bg_street bg_park bg_room", Row(output, 4));
 		// A swipe (a finger drags as it swipes) scrolls one background round, and Next once more after it.
-		Assert.Equal("bg_park bg_room bg_street", Row(output, 5));
+		Assert.Equal("bg_room bg_street bg_park", Row(output, 5));
 		Assert.Equal("bg_street bg_park bg_room", Row(output, 6));
 		// The picked image becomes the current background.
 		string shown = Block(output, "show picked");
@@ -255,7 +259,7 @@ public class PhotoTests
 		Assert.Equal("bg_park bg_room bg_street", Row(output, 0));
 		Assert.Contains("texture bg_room 1024x768", Block(output, "show bg_room"));
 		// Play goes on, and no picked image was put in the ring.
-		Assert.Equal("bg_room bg_street bg_park", Row(output, 1));
+		Assert.Equal("bg_street bg_park bg_room", Row(output, 1));
 	}
 
 	[Fact]
