@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 using UnityEngine;
@@ -417,19 +418,19 @@ public class DressGlobalCatetoryInfo {
 		if (attr != null)
 		{
 			// Expects at least three comma-separated numbers, e.g. "0,1.2,-3" gives (0, 1.2, -3);
-			// fewer throws IndexOutOfRangeException and extra values are ignored. float.Parse uses
-			// the current culture, so a comma decimal separator would break this format.
+			// fewer throws IndexOutOfRangeException and extra values are ignored. Numbers take the
+			// invariant culture, whatever the device's locale.
 			string[] poses = attr.Value.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
-			focusPos.x = float.Parse(poses[0]);
-			focusPos.y = float.Parse(poses[1]);
-			focusPos.z = float.Parse(poses[2]);
+			focusPos.x = float.Parse(poses[0], CultureInfo.InvariantCulture);
+			focusPos.y = float.Parse(poses[1], CultureInfo.InvariantCulture);
+			focusPos.z = float.Parse(poses[2], CultureInfo.InvariantCulture);
 		}
 
 		attr = pRootNode.Attributes["focus_scale"];
-		focusScale = (attr == null) ? 0f : float.Parse(attr.Value);
+		focusScale = (attr == null) ? 0f : float.Parse(attr.Value, CultureInfo.InvariantCulture);
 
 		attr = pRootNode.Attributes["focus_angle"];
-		focusAngle = (attr == null) ? 0f : float.Parse(attr.Value);
+		focusAngle = (attr == null) ? 0f : float.Parse(attr.Value, CultureInfo.InvariantCulture);
 
 		attr = pRootNode.Attributes["spec_anims"];
 		if (attr != null)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 using UnityEngine;
@@ -476,7 +477,7 @@ public class DressMaterialPropertyInfo {
 				// Requires four comma-separated floats r,g,b,a, e.g. "1,0.5,0,1"; fewer throws
 				// IndexOutOfRangeException.
 				string[] colores = attr.Value.Split(new char[]{','});
-				Color c = new Color(float.Parse(colores[0]), float.Parse(colores[1]), float.Parse(colores[2]), float.Parse(colores[3]));
+				Color c = new Color(float.Parse(colores[0], CultureInfo.InvariantCulture), float.Parse(colores[1], CultureInfo.InvariantCulture), float.Parse(colores[2], CultureInfo.InvariantCulture), float.Parse(colores[3], CultureInfo.InvariantCulture));
 				coloreValueList.Add(c);
 			}
 		}

@@ -1,11 +1,27 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using System.Xml;
 using UnityEngine;
 using Xunit;
 
 // Job 14: the catalogue XML the bundle builder reads, through the infos' own initFromXmlNode.
-public class CatalogueParsingTests
+public class CatalogueParsingTests : IDisposable
 {
+	// Each case runs under a locale that writes decimals with a comma, as a device's may; the
+	// catalogue's numbers read the same.
+	readonly CultureInfo mCulture = Thread.CurrentThread.CurrentCulture;
+
+	public CatalogueParsingTests()
+	{
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+	}
+
+	public void Dispose()
+	{
+		Thread.CurrentThread.CurrentCulture = mCulture;
+	}
+
 	static XmlNode Xml(string pText)
 	{
 		XmlDocument doc = new XmlDocument();
@@ -185,10 +201,11 @@ public class CatalogueParsingTests
 		Assert.Throws<FormatException>(() => new DressModelAssetInfo().initFromXmlNode(Xml("<asset name='a' model='m' in_file='f'><slot name='Foot' layer='12'/></asset>")));
 		Assert.Throws<OverflowException>(() => new DressModelAssetInfo().initFromXmlNode(Xml("<asset name='a' model='m' in_file='f'><slot name='Foot' layer='111111111'/></asset>")));
 
-		// A colour-only block needs no texture.
+		// A colour-only block, common or for a skin, needs no texture.
 		DressModelPackInfo pack = new DressModelPackInfo();
 		Assert.True(pack.initFromXmlNode(Xml(
-			"<model_pack name='m'><item name='x' asset_name='x'><material shader='S'><property><color _Color='1,1,1,1'/></property></material></item><asset name='x' model='m' in_file='f'/></model_pack>")));
+			"<model_pack name='m'><item name='x' asset_name='x'><material shader='S'><property><color _Color='1,1,1,1'/></property>" +
+			"<property skin='tan'><color _Color='1,1,1,1'/></property></material></item><asset name='x' model='m' in_file='f'/></model_pack>")));
 		Assert.Empty(pack.GetAllNeededTextures());
 	}
 }
