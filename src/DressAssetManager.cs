@@ -541,7 +541,7 @@ public class DressAssetManager
 				loadedTextureCount++;
 			}
 		}
-		progress += 0.6f * loadedTextureCount/ textureNames.Count;
+		progress += (textureNames.Count > 0) ? 0.6f * loadedTextureCount/ textureNames.Count : 0.6f;
 
 		if (loadedTextureCount < textureNames.Count)
 		{
@@ -591,7 +591,7 @@ public class DressAssetManager
 		// common
 		if (pMateralInfo.commonPropertyInfo != null)
 		{
-			textureNames.AddRange(pMateralInfo.commonPropertyInfo.textures);
+			textureNames.AddRange(pMateralInfo.commonPropertyInfo.textures ?? new string[0]);
 		}
 		
 		// each skin
@@ -603,7 +603,7 @@ public class DressAssetManager
 			{
 				if (pMateralInfo.skinNames[i] == pSkinName)
 				{
-					textureNames.AddRange(pMateralInfo.skinPropertyInfos[i].textures);
+					textureNames.AddRange(pMateralInfo.skinPropertyInfos[i].textures ?? new string[0]);
 					
 					break;
 				}

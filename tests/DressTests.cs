@@ -28,8 +28,8 @@ public class DressTests
 		return "click " + pCategory + ";wait 1;click " + pIcon + ";wait 3;";
 	}
 
-	/// <summary>A copy of the Assets folder with one named asset taken out of one catalogue bundle.</summary>
-	static string AssetsWithout(string pBundle, string pAsset)
+	/// <summary>A copy of the Assets folder with the nodes (elements or attributes) at that path taken out of one catalogue bundle.</summary>
+	static string AssetsWithout(string pBundle, string pPath)
 	{
 		string copy = GameRun.NewDataFolder();
 		foreach (string file in Directory.GetFiles(GameRun.Assets, "*", SearchOption.AllDirectories))
@@ -41,7 +41,17 @@ public class DressTests
 		string path = Path.Combine(copy, "StreamingAssets", "catalogue", pBundle);
 		XmlDocument bundle = new XmlDocument();
 		bundle.Load(path);
-		bundle.DocumentElement.RemoveChild(bundle.DocumentElement.SelectSingleNode("*[@name='" + pAsset + "']"));
+		foreach (XmlNode node in bundle.SelectNodes(pPath))
+		{
+			if (node is XmlAttribute attribute)
+			{
+				attribute.OwnerElement.RemoveAttributeNode(attribute);
+			}
+			else
+			{
+				node.ParentNode.RemoveChild(node);
+			}
+		}
 		bundle.Save(path);
 		return copy;
 	}
@@ -154,10 +164,10 @@ public class DressTests
 	// A model, texture, material or skin atlas that its bundle lacks is not loaded: the item stays
 	// off and the skin icons stay closed, with no error.
 	[Theory]
-	[InlineData("model/basic_01.bundle", "top_tshirt", Top, Tshirt, "top_tshirt")]
-	[InlineData("model/basic_01.bundle", "bottom_jeans_d", Bottom, Jeans, "bottom_jeans")]
-	[InlineData("model/basic_01.bundle", "Transparent_Diffuse", GlassesCategory, Glasses, "glasses_round")]
-	[InlineData("skin/skins_01.bundle", "uiatlas_icon_skins_01", Skins, "skin_02", "skin_02")]
+	[InlineData("model/basic_01.bundle", "/*/*[@name='top_tshirt']", Top, Tshirt, "top_tshirt")]
+	[InlineData("model/basic_01.bundle", "/*/*[@name='bottom_jeans_d']", Bottom, Jeans, "bottom_jeans")]
+	[InlineData("model/basic_01.bundle", "/*/*[@name='Transparent_Diffuse']", GlassesCategory, Glasses, "glasses_round")]
+	[InlineData("skin/skins_01.bundle", "/*/*[@name='uiatlas_icon_skins_01']", Skins, "skin_02", "skin_02")]
 	public void AnAssetItsBundleLacksIsNotLoaded(string pBundle, string pAsset, string pCategory, string pIcon, string pItem)
 	{
 		string output = GameRun.Start(ToDress + Dress(pIcon, pCategory), GameRun.NewDataFolder(), "C",
@@ -165,6 +175,16 @@ public class DressTests
 		Assert.Contains("add dress item:shoe_basic", output);
 		Assert.DoesNotContain("NullReferenceException", output);
 		Assert.DoesNotContain("add dress item:" + pItem, output);
+	}
+
+	// A material without textures (a block of colours only, or none at all) is ready at once.
+	[Fact]
+	public void AMaterialWithoutTexturesDresses()
+	{
+		string output = GameRun.Start(ToDress + Dress(Tshirt, Top), GameRun.NewDataFolder(), "C",
+			"--assets \"" + AssetsWithout("model/basic_01.bundle", "//i[@name='top_tshirt']/materialInfo/commonPropertyInfo/@*") + "\"");
+		Assert.DoesNotContain("Exception", output);
+		Assert.Contains("add dress item:top_tshirt", output);
 	}
 
 	// Items clash only on a shared slot and layer; a basic item comes back when its slot empties.
