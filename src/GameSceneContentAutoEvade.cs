@@ -23,10 +23,15 @@ public class GameSceneContentAutoEvade : MonoBehaviour {
     {
         mMainController = MainController.SharedController;
 
-        // Going through the setter captures the origin position and viewport point.
+        // Going through the setter captures the origin position and viewport point. A root set in
+        // the inspector has not been through it yet.
         if (evadedRootTrans == null)
         {
             EvadedRootTrans = transform;
+        }
+        else if (mEvadedRootInCamera == null)
+        {
+            EvadedRootTrans = evadedRootTrans;
         }
         UpdateManager.AddCoroutine(this, updateOrder, CoroutineUpdate);
     }
