@@ -91,11 +91,12 @@ public class SceneBackground
     }
 
     /// <summary>
-    /// Runs on the shared controller, not on this object. After a switch, an older coroutine can
-    /// still finish later and apply its own node's texture.
+    /// Runs on the shared controller, not on this object. After a switch, an older coroutine that
+    /// finishes later leaves the texture to the newer one.
     /// </summary>
     private IEnumerator LoadBackgroundTexture()
     {
+        LinkedListNode<AssetRefData> assetDataNode = mLinkedAssetDataNode;
         if ( mLinkedAssetDataNode == null )
             yield break;
 
@@ -108,6 +109,10 @@ public class SceneBackground
         {
             yield return new WaitForEndOfFrame();
         }
+
+        // switched away meanwhile, or already updated by a newer load of the same node
+        if ( assetDataNode != mLinkedAssetDataNode || BackgroundIsUpdated )
+            yield break;
 
         // data is already download, update texture now
         UpdateBackgroundTexture();
