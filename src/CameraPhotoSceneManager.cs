@@ -603,10 +603,13 @@ public class CameraPhotoSceneManager : GameSceneManager {
 			mNextWebCamTexture.Play ();
 
 			// A WebCamTexture reports a small placeholder size until its first frames arrive, so
-			// sizes under 64 mean it is not ready yet. This loop has no timeout.
-			while (mNextWebCamTexture.width < 64
-			       || mNextWebCamTexture.height < 64) {
+			// sizes under 64 mean it is not ready yet. A camera that gives no frame within 5
+			// seconds (access denied, device busy) is taken as it is, so play goes on.
+			float waitTime = 0;
+			while ((mNextWebCamTexture.width < 64
+			       || mNextWebCamTexture.height < 64) && waitTime < 5) {
 				yield return new WaitForEndOfFrame();
+				waitTime += Time.deltaTime;
 			}
 		}
 
