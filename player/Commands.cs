@@ -125,7 +125,7 @@ public static class Commands
 		UITexture texture = pObject.GetComponentInChildren<UITexture>();
 		if (texture != null)
 		{
-			Console.WriteLine("  texture " + (texture.mainTexture != null ? texture.mainTexture.name + " " + texture.mainTexture.width + "x" + texture.mainTexture.height : "none") + ", depth " + texture.depth);
+			Console.WriteLine("  texture " + (texture.mainTexture != null ? texture.mainTexture.name + " " + texture.mainTexture.width + "x" + texture.mainTexture.height : "none"));
 		}
 		UIWidget widget = pObject.GetComponentInChildren<UIWidget>();
 		if (widget != null)

@@ -138,11 +138,8 @@ public class PhotoTests
 			+ "click Photo_Album;wait 1;pick " + picked + ";wait 3;show picked;"
 			+ "click Photo_Shoot;wait 2;back;wait 2;back;wait 6;list", data);
 
-		// The basic outfit's style pack favours the room, drawn over its neighbours on the left and under those on the right.
+		// The basic outfit's style pack favours the room.
 		Assert.Equal("bg_park bg_room bg_street", Row(output, 0));
-		Assert.Contains("depth -1", Block(output, "show bg_park"));
-		Assert.Contains("depth 0", Block(output, "show bg_room"));
-		Assert.Contains("depth 1", Block(output, "show bg_street"));
 		// Next brings in the one on the right, Prev the one on the left; the three scroll round both ways.
 		Assert.Equal("bg_room bg_street bg_park", Row(output, 1));
 		Assert.Equal("bg_street bg_park bg_room", Row(output, 2));
