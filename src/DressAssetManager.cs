@@ -795,7 +795,7 @@ public class DressAssetManager
 		}
 		else if(pStylePackInfo.itemNewFlags.Length < flagLength)
 		{
-			pStylePackInfo.itemNewFlags = new byte[flagLength];
+			System.Array.Resize(ref pStylePackInfo.itemNewFlags, flagLength);
 		}
 		
 		// set item locked flags 
