@@ -198,7 +198,11 @@ public class GameStoreProductPurchase : MonoBehaviour
 	
 	public void ProcessBackEvent()
 	{
-		// Back acts as the close button and goes through the same guards.
-		OnPreviewPopupButtonClicked(mPreviewCloseButton);
+		// Back acts as the close button and goes through the same guards; while the close button
+		// is hidden (the popup appearing or hiding), back does nothing either.
+		if (mPreviewCloseButton != null && mPreviewCloseButton.gameObject.activeSelf)
+		{
+			OnPreviewPopupButtonClicked(mPreviewCloseButton);
+		}
 	}
 }
