@@ -837,7 +837,7 @@ public class MainController : MonoBehaviour
 		if (!pIsShowed)
 		{
 			mCharacterParticleEffect.Stop();
-            mCharacterParticleEffectId = -1;
+            ++mCharacterParticleEffectId;
 
 			if (mCharacterParticleEffect.audio != null)
 			{
@@ -860,7 +860,7 @@ public class MainController : MonoBehaviour
             if (mCharacterParticleEffectId == effectId)
             {
                 mCharacterParticleEffect.Stop();
-                mCharacterParticleEffectId = -1;
+                ++mCharacterParticleEffectId;
             }
 		}
 	}
