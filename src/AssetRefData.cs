@@ -68,6 +68,7 @@ public class AssetRefData
 			Debug.LogWarning("WWW download: url[" + mUrl + "] ver[" + mVersion + "]: err[" + mWWW.error + "].");
 		}
 
+		mWWW.Dispose();
 		mWWW = null;
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the engine's WWW (UnityEngine): reads a local path or file:// URL over a few frames (progress rising, done on a later frame, never at once); texture, assetBundle, error.
+// Stand-in for the engine's WWW (UnityEngine): reads a local path or file:// URL over a few frames (progress rising, done on a later frame, never at once); texture, assetBundle, error, Dispose.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,6 +106,12 @@ namespace UnityEngine
 				}
 				return mBundle;
 			}
+		}
+
+		// Frees the read data; what was already taken from it stays.
+		public void Dispose()
+		{
+			mBytes = null;
 		}
 	}
 }
