@@ -195,7 +195,10 @@ public class DressStylePackBundleRefData : AssetBundleRefData
 				foreach (string pName in mInfo.previews)
 				{
 					Texture2D pTex = mAssetBundle.Load(pName, typeof(Texture2D)) as Texture2D;
-					mLoadedPreviewTextures.Add(pName, pTex);
+					if (pTex != null)
+					{
+						mLoadedPreviewTextures.Add(pName, pTex);
+					}
 				}
 			}
 
