@@ -1169,7 +1169,9 @@ public class GamePluginManager : MonoBehaviour {
 			EtceteraAndroid.resetAskForReview();
 		}
 		
-		EtceteraAndroid.askForReview(2, -1, 168, Localization.Localize("txt_app_rate_title"), Localization.Localize("txt_app_rate_content"), mIsAmazonAppStore);
+		if (pCanPromptForRating) {
+			EtceteraAndroid.askForReview(2, -1, 168, Localization.Localize("txt_app_rate_title"), Localization.Localize("txt_app_rate_content"), mIsAmazonAppStore);
+		}
 	}
 	 
 	public void AppiraterUserDidSignificantEvent(bool pCanPromptForRating) {
