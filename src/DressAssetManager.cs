@@ -636,7 +636,7 @@ public class DressAssetManager
 		}
 	}
 
-	public DressBackgroundBundleRefData  BackgroundbundleData( string pBackgroundName )
+	public DressBackgroundBundleRefData  BackgroundBundleData( string pBackgroundName )
 	{
 		// Reading BackgroundBundleDatas builds the table on first use, so this requires the global
 		// info. An unknown name returns null.
@@ -654,15 +654,15 @@ public class DressAssetManager
 
 	// -- common
 
-	public DressGlobalCatetoryInfo GetDressCategoryInfo( string pCategoryName )
+	public DressGlobalCategoryInfo GetDressCategoryInfo( string pCategoryName )
 	{
 		// init
 		if (mCategoryInfos == null)
 		{
-			DressGlobalCatetoryInfo[] infos = mGlobalBundleData.CategoryInfos;
-			mCategoryInfos = new Dictionary<string, DressGlobalCatetoryInfo>(infos.Length);
+			DressGlobalCategoryInfo[] infos = mGlobalBundleData.CategoryInfos;
+			mCategoryInfos = new Dictionary<string, DressGlobalCategoryInfo>(infos.Length);
 			
-			foreach (DressGlobalCatetoryInfo info in infos)
+			foreach (DressGlobalCategoryInfo info in infos)
 			{
 				mCategoryInfos.Add(info.name, info);
 			}
@@ -679,7 +679,7 @@ public class DressAssetManager
 	
 	// -- category
 	
-	private Dictionary<string, DressGlobalCatetoryInfo> mCategoryInfos;
+	private Dictionary<string, DressGlobalCategoryInfo> mCategoryInfos;
 	
 	private List<DressCategoryData> mCategoryDatas;
 
@@ -1169,7 +1169,7 @@ public class DressAssetManager
 		LoadGestureUseFlags();
 	}
 	
-	public void SaveRecrod()
+	public void SaveRecord()
 	{
 		// PlayerPrefs writes, including the gesture flags, reach disk here or when Unity saves
 		// them on exit.

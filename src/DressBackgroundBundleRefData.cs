@@ -19,7 +19,7 @@ public class DressBackgroundBundleRefData : AssetBundleRefData
 	{
 		get
 		{
-			if (mRCBackgroundTexture != null && mRCBackgroundTexture.hasRefenreces)
+			if (mRCBackgroundTexture != null && mRCBackgroundTexture.hasReferences)
 			{
 				return true;
 			}
@@ -30,9 +30,9 @@ public class DressBackgroundBundleRefData : AssetBundleRefData
 
 	protected override void CleanDatas()
 	{
-		if (mRCBackgroundTexture != null && !mRCBackgroundTexture.hasRefenreces)
+		if (mRCBackgroundTexture != null && !mRCBackgroundTexture.hasReferences)
 		{
-			Resources.UnloadAsset(mRCBackgroundTexture.ObjectEnerty);
+			Resources.UnloadAsset(mRCBackgroundTexture.ObjectEntity);
 			mRCBackgroundTexture = null;
 		}
 
@@ -47,7 +47,7 @@ public class DressBackgroundBundleRefData : AssetBundleRefData
 		}
 		
 		mRCBackgroundTexture.Reference();
-		return mRCBackgroundTexture.ObjectEnerty;
+		return mRCBackgroundTexture.ObjectEntity;
 	}
 	
 	public void UnuseBackgroundTexture()

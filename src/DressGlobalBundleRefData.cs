@@ -92,7 +92,7 @@ public class DressGlobalBundleRefData : AssetBundleRefData
 		}
 	}
 
-	public DressGlobalCatetoryInfo[] CategoryInfos
+	public DressGlobalCategoryInfo[] CategoryInfos
 	{
 		get
 		{

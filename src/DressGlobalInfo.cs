@@ -23,7 +23,7 @@ public class DressGlobalInfo : ScriptableObject {
 	public string bgBaseUrl = null;
 	public DressGlobalItemInfo[] bgInfos = null;
 
-	public DressGlobalCatetoryInfo[] categoryInfos = null;
+	public DressGlobalCategoryInfo[] categoryInfos = null;
 
 	//----------------------------
 	public override string ToString()
@@ -69,9 +69,9 @@ public class DressGlobalInfo : ScriptableObject {
 		msg += "category infos ------------------\n";
 		if (categoryInfos != null)
 		{
-			foreach (DressGlobalCatetoryInfo catetoryInfo in categoryInfos)
+			foreach (DressGlobalCategoryInfo categoryInfo in categoryInfos)
 			{
-				msg += catetoryInfo+"\n";
+				msg += categoryInfo+"\n";
 			}
 		}
 		return msg;
@@ -314,13 +314,13 @@ public class DressGlobalInfo : ScriptableObject {
 			return false;
 		}
 		
-		List<DressGlobalCatetoryInfo> itemList5 = new List<DressGlobalCatetoryInfo>();
+		List<DressGlobalCategoryInfo> itemList5 = new List<DressGlobalCategoryInfo>();
 		
 		for (int i = 0; i < items.Count; i++)
 		{
 			if (items[i].Name == "category_info")
 			{
-				DressGlobalCatetoryInfo item = new DressGlobalCatetoryInfo();
+				DressGlobalCategoryInfo item = new DressGlobalCategoryInfo();
 				if (item.initFromXmlNode(items[i]))
 				{
 					itemList5.Add(item);
@@ -381,7 +381,7 @@ public class DressGlobalItemInfo {
 }
 
 [Serializable]
-public class DressGlobalCatetoryInfo {
+public class DressGlobalCategoryInfo {
 	public string name = null;
 	public int weight = 0;
 
@@ -394,7 +394,7 @@ public class DressGlobalCatetoryInfo {
 	//------------
 	public override string ToString()
 	{
-		return "[DressGlobalCatetoryInfo]: name-[" + name + "], weight-[" + weight + "]";
+		return "[DressGlobalCategoryInfo]: name-[" + name + "], weight-[" + weight + "]";
 	}
 
 	//------------------
@@ -402,7 +402,7 @@ public class DressGlobalCatetoryInfo {
 	{
 		if (pRootNode == null)
 		{
-			Debug.LogWarning("DressGlobalCatetoryInfo->initFromXmlNode: xml node is NULL.");
+			Debug.LogWarning("DressGlobalCategoryInfo->initFromXmlNode: xml node is NULL.");
 			return false;
 		}
 

@@ -53,7 +53,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 
 			foreach (var pItem in mLoadedModels)
 			{
-				if (!pItem.Value.hasRefenreces)
+				if (!pItem.Value.hasReferences)
 				{
 					pToRemoveList.Add(pItem.Key);
 				}
@@ -77,7 +77,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			
 			foreach (var pItem in mLoadedMaterials)
 			{
-				if (!pItem.Value.hasRefenreces)
+				if (!pItem.Value.hasReferences)
 				{
 					pToRemoveList.Add(pItem.Key);
 				}
@@ -85,7 +85,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			
 			foreach (string pKey in pToRemoveList)
 			{
-				Resources.UnloadAsset(mLoadedMaterials[pKey].ObjectEnerty);
+				Resources.UnloadAsset(mLoadedMaterials[pKey].ObjectEntity);
 				mLoadedMaterials.Remove(pKey);
 			}
 			
@@ -102,7 +102,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			
 			foreach (var pItem in mLoadedTextures)
 			{
-				if (!pItem.Value.hasRefenreces)
+				if (!pItem.Value.hasReferences)
 				{
 					pToRemoveList.Add(pItem.Key);
 				}
@@ -110,7 +110,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			
 			foreach (string pKey in pToRemoveList)
 			{
-				Resources.UnloadAsset(mLoadedTextures[pKey].ObjectEnerty);
+				Resources.UnloadAsset(mLoadedTextures[pKey].ObjectEntity);
 				mLoadedTextures.Remove(pKey);
 			}
 
@@ -150,7 +150,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			mLoadedModels.Add(pModelName, new RCObject<DressModelHolder>(pDressModelHolder));
 		}
 
-		return mLoadedModels[pModelName].ObjectEnerty != null;
+		return mLoadedModels[pModelName].ObjectEntity != null;
 	}
 
 	public DressModelHolder UseModel(string pModelName)
@@ -168,7 +168,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 		}
 
 		pRCModelHolder.Reference();
-		return pRCModelHolder.ObjectEnerty;
+		return pRCModelHolder.ObjectEntity;
 	}
 	
 	public void UnuseModel(string pModelName)
@@ -206,7 +206,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			mLoadedTextures.Add(pTextureName, new RCObject<Texture2D>(pTexture));
 		}
 		
-		return mLoadedTextures[pTextureName].ObjectEnerty != null;
+		return mLoadedTextures[pTextureName].ObjectEntity != null;
 	}
 	
 	public Texture2D UseTexture(string pTextureName)
@@ -224,7 +224,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 		}
 		
 		pRCTexture.Reference();
-		return pRCTexture.ObjectEnerty;
+		return pRCTexture.ObjectEntity;
 	}
 	
 	public void UnuseTexture(string pTextureName)
@@ -270,7 +270,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 			mLoadedMaterials.Add(pMatName, new RCObject<Material>(pMat));
 		}
 		
-		return mLoadedMaterials[pMatName].ObjectEnerty != null;
+		return mLoadedMaterials[pMatName].ObjectEntity != null;
 	}
 	
 	public Material UseMaterial(string pShaderName)
@@ -290,7 +290,7 @@ public class DressModelPackBundleRefData : AssetBundleRefData
 		}
 		
 		pRCMaterial.Reference();
-		return pRCMaterial.ObjectEnerty;
+		return pRCMaterial.ObjectEntity;
 	}
 	
 	public void UnuseMaterial(string pShaderName)

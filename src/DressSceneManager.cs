@@ -147,7 +147,7 @@ public class DressSceneManager : GameSceneManager
 
 					mMainController.PrepareAddDressItem(rUiIconItem.name, rUiIconItem.ItemData);
 
-					DressGlobalCatetoryInfo rCategoryInfo = mAssetManager.GetDressCategoryInfo(rUiIconItem.ItemData.styleItemInfo.category);
+					DressGlobalCategoryInfo rCategoryInfo = mAssetManager.GetDressCategoryInfo(rUiIconItem.ItemData.styleItemInfo.category);
 					StartCoroutine(FocusSceneContent(rCategoryInfo.focusPos, Vector3.one * rCategoryInfo.focusScale, rCategoryInfo.focusAngle, -1));
 				}
 			

@@ -25,7 +25,7 @@ public class GameScreenshotCapture : MonoBehaviour
 	private UIDressPanel mPreviewPopup;
 	private bool mPreviewPopupIsShowing;
 	
-	private bool mContentIsShareing;
+	private bool mContentIsSharing;
 	
 	private MainController mMainController;
 	private GamePluginManager mPluginManager;
@@ -253,7 +253,7 @@ public class GameScreenshotCapture : MonoBehaviour
 			return;
 		}
 		
-		if (mContentIsShareing)
+		if (mContentIsSharing)
 		{
 			return;
 		}
@@ -269,7 +269,7 @@ public class GameScreenshotCapture : MonoBehaviour
 			return;
 		}
 		
-		if (mContentIsShareing)
+		if (mContentIsSharing)
 		{
 			return;
 		}
@@ -284,7 +284,7 @@ public class GameScreenshotCapture : MonoBehaviour
 			return;
 		}
 		
-		if (mContentIsShareing)
+		if (mContentIsSharing)
 		{
 			return;
 		}
@@ -297,7 +297,7 @@ public class GameScreenshotCapture : MonoBehaviour
 	{
 		// The flag blocks the buttons and outside clicks, and makes back cancel the share instead
 		// of closing.
-		mContentIsShareing = true;
+		mContentIsSharing = true;
 		
 		string shareContent = null;
 		switch (pButtonId)
@@ -344,7 +344,7 @@ public class GameScreenshotCapture : MonoBehaviour
 		}
 		
 		// The flag is cleared only when the plugin coroutine returns.
-		mContentIsShareing = false;
+		mContentIsSharing = false;
 	}
 
 	/// <summary>
@@ -352,7 +352,7 @@ public class GameScreenshotCapture : MonoBehaviour
 	/// </summary>
 	public void ProcessBackEvent()
 	{
-		if (mContentIsShareing)
+		if (mContentIsSharing)
 		{
 			mPluginManager.ShareContentCancelledByUser();
 		}

@@ -17,7 +17,7 @@ public class MainController : MonoBehaviour
 	
     static private MainController mSharedController = null;
 
-    private GameStatus mGameSatus;
+    private GameStatus mGameStatus;
 
     private GamePluginManager mPluginManager;
 
@@ -137,7 +137,7 @@ public class MainController : MonoBehaviour
 		Debug.Log("OnApplicationPause : " + pause);
 		if (pause)
 		{
-			mAssetManager.SaveRecrod();
+			mAssetManager.SaveRecord();
 		}
 		else
 		{
@@ -147,7 +147,7 @@ public class MainController : MonoBehaviour
 	
     private void Update()
     {
-        switch (mGameSatus)
+        switch (mGameStatus)
         {
             case GameStatus.GlobalPrepare:
                 {
@@ -169,7 +169,7 @@ public class MainController : MonoBehaviour
                     // Bank the 2 global-data steps before moving on, so the next stage's partial
                     // progress is added on top of them.
                     mSplashLoadingBasicSteps = 2;
-                    mGameSatus = GameStatus.DressDataPrepare;
+                    mGameStatus = GameStatus.DressDataPrepare;
                 }
                 break;
             case GameStatus.DressDataPrepare:
@@ -202,7 +202,7 @@ public class MainController : MonoBehaviour
                     mCurrSkinItemData = mAssetManager.DressBasicSkinItemData;
 
                     mSplashLoadingBasicSteps = 7;
-                    mGameSatus = GameStatus.DressModelPrepare;
+                    mGameStatus = GameStatus.DressModelPrepare;
                 }
                 break;
             case GameStatus.DressModelPrepare:
@@ -222,7 +222,7 @@ public class MainController : MonoBehaviour
                     // starts with an undressed animation set.
                     UpdateCharacterAnimations();
 
-                    mGameSatus = GameStatus.GamePlay;
+                    mGameStatus = GameStatus.GamePlay;
                 }
                 break;
             case GameStatus.GamePlay:
@@ -757,7 +757,7 @@ public class MainController : MonoBehaviour
             foreach (DressCategoryDressItemData itemData in mCurrDressItemDatas.Values)
             {
                 DressStylePackInfo package = itemData.linkedStylePackBundleData.StylePackInfo;
-                DressGlobalCatetoryInfo category = mAssetManager.GetDressCategoryInfo(itemData.styleItemInfo.category);
+                DressGlobalCategoryInfo category = mAssetManager.GetDressCategoryInfo(itemData.styleItemInfo.category);
                 if (category != null)
                 {
                     if (!info.ContainsKey(package))
@@ -972,7 +972,7 @@ public class MainController : MonoBehaviour
             return itemInfo.specAnims;
         }
 
-        DressGlobalCatetoryInfo categoryInfo = mAssetManager.GetDressCategoryInfo(itemInfo.category);
+        DressGlobalCategoryInfo categoryInfo = mAssetManager.GetDressCategoryInfo(itemInfo.category);
         if (categoryInfo != null && categoryInfo.specAnims != null && categoryInfo.specAnims.Length > 0)
         {
             return categoryInfo.specAnims;

@@ -12,7 +12,7 @@ public class RCObject<T>
 		mReferenceCount = 0;
 	}
 
-	public T ObjectEnerty
+	public T ObjectEntity
 	{
 		get
 		{
@@ -33,7 +33,7 @@ public class RCObject<T>
 		}
 	}
 
-	public bool hasRefenreces
+	public bool hasReferences
 	{
 		get
 		{

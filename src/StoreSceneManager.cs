@@ -69,10 +69,10 @@ public class StoreSceneManager : GameSceneManager
 				if (purchaseObject != null)
 				{
 					mGameStoreProductPurchase = purchaseObject.GetComponent<GameStoreProductPurchase>();
-					mGameStoreProductPurchase.onProcessFinished += this.OnStoreProductProductProcessFinished;
+					mGameStoreProductPurchase.onProcessFinished += this.OnStoreProductProcessFinished;
 					
 					// Status changes before the process starts so no other tile or button reacts
-					// until OnStoreProductProductProcessFinished resets it.
+					// until OnStoreProductProcessFinished resets it.
 					mPlayStatus = PlayStatus.StoreRestore;
 					StartCoroutine(mGameStoreProductPurchase.ProcessRestore());
 				}
@@ -128,7 +128,7 @@ public class StoreSceneManager : GameSceneManager
 			if (purchaseObject != null)
 			{
 				mGameStoreProductPurchase = purchaseObject.GetComponent<GameStoreProductPurchase>();
-				mGameStoreProductPurchase.onProcessFinished += this.OnStoreProductProductProcessFinished;
+				mGameStoreProductPurchase.onProcessFinished += this.OnStoreProductProcessFinished;
 				
 				mPlayStatus = PlayStatus.StorePreview;
 				StartCoroutine(mGameStoreProductPurchase.ProcessPreviewPurchase(purchaseDressItem.StoreProductData, mStoreItemUiAtlas));
@@ -285,7 +285,7 @@ public class StoreSceneManager : GameSceneManager
 
 #region Product Purchase Process
 
-	private void OnStoreProductProductProcessFinished()
+	private void OnStoreProductProcessFinished()
 	{
 		// The reference is cleared first so a new preview or restore can start once the store is
 		// back in StorePlay.

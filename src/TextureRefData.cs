@@ -19,7 +19,7 @@ public class TextureRefData : AssetRefData
 	{
 		get
 		{
-			if (mRCTexture != null && mRCTexture.hasRefenreces)
+			if (mRCTexture != null && mRCTexture.hasReferences)
 			{
 				return true;
 			}
@@ -30,7 +30,7 @@ public class TextureRefData : AssetRefData
 
 	protected override void CleanDatas()
 	{
-		if (mRCTexture != null && !mRCTexture.hasRefenreces)
+		if (mRCTexture != null && !mRCTexture.hasReferences)
 		{
 			mRCTexture = null;
 		}
@@ -46,7 +46,7 @@ public class TextureRefData : AssetRefData
 		}
 
 		mRCTexture.Reference();
-		return mRCTexture.ObjectEnerty;
+		return mRCTexture.ObjectEntity;
 	}
 
 	public void UnuseTexture()

@@ -55,7 +55,7 @@ public class CatalogueParsingTests : IDisposable
 		Assert.Equal("skin", info.skinPackInfos[0].path);
 		Assert.Equal("bg_park", info.bgInfos[0].name);
 
-		DressGlobalCatetoryInfo top = info.categoryInfos[0];
+		DressGlobalCategoryInfo top = info.categoryInfos[0];
 		Assert.Equal(3, top.weight);
 		Assert.Equal(new Vector3(0f, 1.5f, -2f), top.focusPos);
 		Assert.Equal(2f, top.focusScale);
