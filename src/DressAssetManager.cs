@@ -80,7 +80,7 @@ public class DressAssetManager
 		return pInfo.version;
 	}
 
-	// stle pack
+	// style pack
 	
 	private Dictionary<string, DressStylePackBundleRefData> mStylePackBundleDatas;
 
@@ -240,7 +240,7 @@ public class DressAssetManager
 	{
 		get
 		{
-			// init cur category data
+			// init style pack bundle datas
 			if (mStylePackBundleDatas == null)
 			{
 				// Requires the global info to be downloaded, because the pack list comes from it.
@@ -291,7 +291,7 @@ public class DressAssetManager
 						// item name
 						string itemName = SharedManager.GenerateDressCategoryDressItemName(bundleData.StylePackId, itemInfo.id);
 				
-						// iten data
+						// item data
 						DressCategoryDressItemData item = null;
 				
 						// An item goes to the first category whose AddItemData accepts it. The
@@ -384,8 +384,8 @@ public class DressAssetManager
 			{
 				if (info.name == pModelPackName)
 				{
-					DressModelPackBundleRefData deta = new DressModelPackBundleRefData(ModelPackUrl(info), ItemInfoVersion(info));
-					mModelPackBundleDatas.Add(info.name, deta);
+					DressModelPackBundleRefData data = new DressModelPackBundleRefData(ModelPackUrl(info), ItemInfoVersion(info));
+					mModelPackBundleDatas.Add(info.name, data);
 					
 					break;
 				}
@@ -408,7 +408,7 @@ public class DressAssetManager
 	{
 		get
 		{
-			// init cur category data
+			// init skin pack bundle datas
 			if (mSkinPackBundleDatas == null)
 			{
 				DressGlobalItemInfo[] packInfos = mGlobalBundleData.SkinPackInfos;
@@ -416,8 +416,8 @@ public class DressAssetManager
 				
 				foreach (DressGlobalItemInfo info in packInfos)
 				{
-					DressSkinPackBundleRefData deta = new DressSkinPackBundleRefData(SkinPackUrl(info), ItemInfoVersion(info));
-					mSkinPackBundleDatas.Add(info.name, deta);
+					DressSkinPackBundleRefData data = new DressSkinPackBundleRefData(SkinPackUrl(info), ItemInfoVersion(info));
+					mSkinPackBundleDatas.Add(info.name, data);
 				}
 			}
 			
@@ -439,7 +439,7 @@ public class DressAssetManager
 				{
 					foreach (DressSkinItemInfo itemInfo in bundleData.SkinPackInfo.items)
 					{
-						// iten data
+						// item data
 						DressCategorySkinItemData item = null;
 						
 						foreach (DressCategoryData data in mCategoryDatas)
@@ -584,26 +584,26 @@ public class DressAssetManager
 		return 1f;
 	}
 	
-	public List<string> DressItemMaterialTextureNames( DressMaterialInfo pMateralInfo, string pSkinName )
+	public List<string> DressItemMaterialTextureNames( DressMaterialInfo pMaterialInfo, string pSkinName )
 	{
 		List<string> textureNames = new List<string>();
 		
 		// common
-		if (pMateralInfo.commonPropertyInfo != null)
+		if (pMaterialInfo.commonPropertyInfo != null)
 		{
-			textureNames.AddRange(pMateralInfo.commonPropertyInfo.textures ?? new string[0]);
+			textureNames.AddRange(pMaterialInfo.commonPropertyInfo.textures ?? new string[0]);
 		}
 		
 		// each skin
-		if (pMateralInfo.skinPropertyInfos != null)
+		if (pMaterialInfo.skinPropertyInfos != null)
 		{
 			// skinNames and skinPropertyInfos are parallel arrays indexed together. Only the first
 			// matching skin adds its textures. With no match, only the common textures count.
-			for (int i = 0; i < pMateralInfo.skinNames.Length; i++)
+			for (int i = 0; i < pMaterialInfo.skinNames.Length; i++)
 			{
-				if (pMateralInfo.skinNames[i] == pSkinName)
+				if (pMaterialInfo.skinNames[i] == pSkinName)
 				{
-					textureNames.AddRange(pMateralInfo.skinPropertyInfos[i].textures ?? new string[0]);
+					textureNames.AddRange(pMaterialInfo.skinPropertyInfos[i].textures ?? new string[0]);
 					
 					break;
 				}
@@ -1087,7 +1087,7 @@ public class DressAssetManager
 		GamePluginManager pluginManager = GamePluginManager.ShareManager;
 		DressStoreProductItemData data = null;
 		
-		// The "All" product covers all six style packs. Each one below covers a single pack.
+		// The "All" product covers all six model packs. Each one below covers a single pack.
 		data = new DressStoreProductItemData(pluginManager.StoreProductBundleIdentifier(GameStoreProductId.All),
 		                                     new string[]{"casual_01", "fashion_01", "fantasy_01", "veil_01", "profession_01", "funny_01"},
 		                                     "store_btn_preview_1", "store_preview_01");
@@ -1398,16 +1398,16 @@ public class DressAssetManager
 	{
 		// The prefab is loaded from Resources and copied. If the copy is not a GameObject, no icon
 		// is made and its slot stays null.
-		GameObject template = Object.Instantiate(Resources.Load("uisprite_gesture_icon", typeof(GameObject))) as GameObject;
+		GameObject iconObject = Object.Instantiate(Resources.Load("uisprite_gesture_icon", typeof(GameObject))) as GameObject;
 		
-		if (template == null)
+		if (iconObject == null)
 		{
 			return null;
 		}
 		
-		template.name = "UISprite Gesture Icon - " + pIconName;
+		iconObject.name = "UISprite Gesture Icon - " + pIconName;
 		
-		Transform trans = template.transform;
+		Transform trans = iconObject.transform;
 		// The parent is set before localPosition, so the position is relative to pParent.
 		trans.parent = pParent;
 		
@@ -1426,28 +1426,28 @@ public class DressAssetManager
 	
 	private void HideGestureIcons()
 	{
-		// icon visible flags
-		bool[] iconVisibleFlags = new bool[3];
+		// icon hide flags
+		bool[] iconHideFlags = new bool[3];
 
 		switch (mGestureIconInSceneId)
 		{
 		case GameSceneId.Dress:
-			iconVisibleFlags[0] = mGestureDressDragIsUsed;
-			iconVisibleFlags[1] = mGestureDressPinchIsUsed;
-			iconVisibleFlags[2] = false;
+			iconHideFlags[0] = mGestureDressDragIsUsed;
+			iconHideFlags[1] = mGestureDressPinchIsUsed;
+			iconHideFlags[2] = false;
 			break;
 			
 		case GameSceneId.ImagePhoto:
 		case GameSceneId.CameraPhoto:
-			iconVisibleFlags[0] = mGesturePhotoDragIsUsed;
-			iconVisibleFlags[1] = mGesturePhotoPinchIsUsed;
-			iconVisibleFlags[2] = mGesturePhotoTwoFingerDragIsUsed;
+			iconHideFlags[0] = mGesturePhotoDragIsUsed;
+			iconHideFlags[1] = mGesturePhotoPinchIsUsed;
+			iconHideFlags[2] = mGesturePhotoTwoFingerDragIsUsed;
 			break;
 			
 		default:
-			iconVisibleFlags[0] = false;
-			iconVisibleFlags[1] = false;
-			iconVisibleFlags[2] = false;
+			iconHideFlags[0] = false;
+			iconHideFlags[1] = false;
+			iconHideFlags[2] = false;
 			break;
 		}
 		
@@ -1463,7 +1463,7 @@ public class DressAssetManager
 			}
 			
 			// A true entry here means that gesture has been used, so its icon is destroyed.
-			if (iconVisibleFlags[i])
+			if (iconHideFlags[i])
 			{
 				Object.Destroy(mGestureIconTransforms[i].gameObject);
 				mGestureIconTransforms[i] = null;

@@ -50,14 +50,14 @@ public class DressCategoryDressData : DressCategoryData
 		return pString;
 	}
 
-	public DressCategoryDressItemData AddItemData(DressStyleItemInfo pStyletItemInfo, DressStylePackBundleRefData pStylePackBundleData, string pItemName)
+	public DressCategoryDressItemData AddItemData(DressStyleItemInfo pStyleItemInfo, DressStylePackBundleRefData pStylePackBundleData, string pItemName)
 	{
-		if (!categoryItems.ContainsKey(pStyletItemInfo.category))
+		if (!categoryItems.ContainsKey(pStyleItemInfo.category))
 		{
 			return null;
 		}
 
-		Dictionary<string, DressCategoryDressItemData> pItemDict = categoryItems[pStyletItemInfo.category];
+		Dictionary<string, DressCategoryDressItemData> pItemDict = categoryItems[pStyleItemInfo.category];
 
 		if (pItemDict.ContainsKey(pItemName))
 		{
@@ -65,9 +65,9 @@ public class DressCategoryDressData : DressCategoryData
 		}
 
 		DressCategoryDressItemData pCategoryDressItemData = new DressCategoryDressItemData();
-		pCategoryDressItemData.styleItemInfo = pStyletItemInfo;
+		pCategoryDressItemData.styleItemInfo = pStyleItemInfo;
 		pCategoryDressItemData.linkedStylePackBundleData = pStylePackBundleData;
-		categoryItems[pStyletItemInfo.category].Add(pItemName, pCategoryDressItemData);
+		categoryItems[pStyleItemInfo.category].Add(pItemName, pCategoryDressItemData);
 
 		return pCategoryDressItemData;
 	}

@@ -438,8 +438,8 @@ public class DressGlobalCategoryInfo {
 			// Spaces are removed before splitting, so "run, jump ,,wave" gives
 			// {"run","jump","wave"}. Without the attribute specAnims keeps whatever it held
 			// before.
-			string dresses = attr.Value.Replace(" ", string.Empty);
-			specAnims = dresses.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
+			string animNames = attr.Value.Replace(" ", string.Empty);
+			specAnims = animNames.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
 		}
 
 		return true;

@@ -113,18 +113,18 @@ public class DressStylePackInfo : ScriptableObject
 			System.Collections.Generic.List<string>	prioBgNames = new System.Collections.Generic.List<string>();
 			DressGlobalItemInfo[] globalBgInfos = pGlobalInfo.bgInfos;
 			foreach(XmlNode node in nodes){
-				bool	sovled = false;
-				string name = node.Attributes["name"].Value;
+				bool	found = false;
+				string bgName = node.Attributes["name"].Value;
 				for (int i=0; i<globalBgInfos.Length; i++){
-					if (name == globalBgInfos[i].name){
-						sovled = true;
+					if (bgName == globalBgInfos[i].name){
+						found = true;
 						break;
 					}
 				}
-				if (sovled){
-					prioBgNames.Add(name);
+				if (found){
+					prioBgNames.Add(bgName);
 				}else{
-					Debug.LogWarning("DressStylePackInfo->initFromXmlNode: prior bg [" + name + "] can't found in global background infos.");
+					Debug.LogWarning("DressStylePackInfo->initFromXmlNode: prior bg [" + bgName + "] can't found in global background infos.");
 				}
 			}
 			prioBgs = prioBgNames.ToArray();

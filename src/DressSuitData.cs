@@ -52,8 +52,8 @@ public class DressSuitData {
 	/// </summary>
 	public bool AllItemIsDressed {
 		get {
-			foreach(bool isDressd in containDressItems.Values) {
-				if(!isDressd) {
+			foreach(bool isDressed in containDressItems.Values) {
+				if(!isDressed) {
 					return false;
 				}
 			}
