@@ -99,7 +99,7 @@ public class CameraPhotoSceneManager : GameSceneManager {
 			break;
 		case GameHudButtonId.Photo_Effect:
 			// Cycles through every value of GameDressEffectType, wrapping to zero after the last.
-			// With three values, the order is 0,1,2,0. This assumes the enum values run from 0
+			// With two values, the order is 0,1,0. This assumes the enum values run from 0
 			// with no gaps.
 			mDressEffectType = (GameDressEffectType)(((int)mDressEffectType + 1) % mDressEffectCount);
 			switch(mDressEffectType) {
@@ -455,12 +455,12 @@ public class CameraPhotoSceneManager : GameSceneManager {
 	}
 
 	private UITexture GenerateBackground(GameObject pPrefab, Texture pTexture, int pDepth) {
-		GameObject newBackroundGo = Instantiate(pPrefab) as GameObject;
-		if (!newBackroundGo) {
+		GameObject newBackgroundGo = Instantiate(pPrefab) as GameObject;
+		if (!newBackgroundGo) {
 			return null;
 		}
 		
-		UITexture background = newBackroundGo.GetComponent<UITexture>();
+		UITexture background = newBackgroundGo.GetComponent<UITexture>();
 		if (!background) {
 			return null;
 		}
@@ -543,8 +543,8 @@ public class CameraPhotoSceneManager : GameSceneManager {
 		while (time < pDuration) {
 			yield return new WaitForEndOfFrame();
 			time += Time.deltaTime;
-			// Lerps from the current value, not the start value, so the rotation eases out. Line
-			// 567 snaps it to the exact end angle.
+			// Lerps from the current value, not the start value, so the rotation eases out. The
+			// assignment after the loop snaps it to the exact end angle.
 			pFromEulerAngle.x = Mathf.LerpAngle(pFromEulerAngle.x, pToEulerAngle.x, time / pDuration);
 			mBackgroundTrans.localEulerAngles = pFromEulerAngle;
 		}

@@ -671,10 +671,10 @@ public class DressSceneManager : GameSceneManager
 		rBackgroundUpperEdgePos = mBackgroundRootTrans.TransformPoint(rBackgroundUpperEdgePos);
 		mBackgroundUpperEdgeScreenPosY = mMainCamera.WorldToScreenPoint(rBackgroundUpperEdgePos).y;
 		
-		Vector3 rBackgrandLowerEdgePosY = mBackgroundTrans.localPosition;
-		rBackgrandLowerEdgePosY.y -= mBackgroundTrans.localScale.y / 2;
-		rBackgrandLowerEdgePosY = mBackgroundRootTrans.TransformPoint(rBackgrandLowerEdgePosY);
-		mBackgroundLowerEdgeScreenPosY = mMainCamera.WorldToScreenPoint(rBackgrandLowerEdgePosY).y;
+		Vector3 rBackgroundLowerEdgePos = mBackgroundTrans.localPosition;
+		rBackgroundLowerEdgePos.y -= mBackgroundTrans.localScale.y / 2;
+		rBackgroundLowerEdgePos = mBackgroundRootTrans.TransformPoint(rBackgroundLowerEdgePos);
+		mBackgroundLowerEdgeScreenPosY = mMainCamera.WorldToScreenPoint(rBackgroundLowerEdgePos).y;
 	}
 
 	protected override void CleanBackground ()
@@ -1193,9 +1193,9 @@ public class DressSceneManager : GameSceneManager
 		Vector3 rBackgroundUpperEdgePos = mBackgroundTrans.localPosition;
 		rBackgroundUpperEdgePos.y += mBackgroundTrans.localScale.y / 2;
 		rBackgroundUpperEdgePos = mBackgroundRootTrans.TransformPoint(rBackgroundUpperEdgePos);
-		Vector3 rBackgraoundUpperEdgeScreenPos = mMainCamera.WorldToScreenPoint(rBackgroundUpperEdgePos);
+		Vector3 rBackgroundUpperEdgeScreenPos = mMainCamera.WorldToScreenPoint(rBackgroundUpperEdgePos);
 		
-		if (rBackgraoundUpperEdgeScreenPos.y < mBackgroundUpperEdgeScreenPosY)
+		if (rBackgroundUpperEdgeScreenPos.y < mBackgroundUpperEdgeScreenPosY)
 		{
 			Vector3 rOffsetPoint = mMainController.GetWorldPos(new Vector2(Screen.width / 2, mBackgroundUpperEdgeScreenPosY), rBackgroundUpperEdgePos.z) - rBackgroundUpperEdgePos;
 			rOffsetPoint.x = 0;
@@ -1206,14 +1206,14 @@ public class DressSceneManager : GameSceneManager
 			return;
 		}
 		
-		Vector3 rBackgrandLowerEdgePosY = mBackgroundTrans.localPosition;
-		rBackgrandLowerEdgePosY.y -= mBackgroundTrans.localScale.y / 2;
-		rBackgrandLowerEdgePosY = mBackgroundRootTrans.TransformPoint(rBackgrandLowerEdgePosY);
-		Vector3 rBackgraoundLowerEdgeScreenPosY = mMainCamera.WorldToScreenPoint(rBackgrandLowerEdgePosY);
+		Vector3 rBackgroundLowerEdgePos = mBackgroundTrans.localPosition;
+		rBackgroundLowerEdgePos.y -= mBackgroundTrans.localScale.y / 2;
+		rBackgroundLowerEdgePos = mBackgroundRootTrans.TransformPoint(rBackgroundLowerEdgePos);
+		Vector3 rBackgroundLowerEdgeScreenPos = mMainCamera.WorldToScreenPoint(rBackgroundLowerEdgePos);
 		
-		if (rBackgraoundLowerEdgeScreenPosY.y > mBackgroundLowerEdgeScreenPosY)
+		if (rBackgroundLowerEdgeScreenPos.y > mBackgroundLowerEdgeScreenPosY)
 		{
-			Vector3 rOffsetPoint = mMainController.GetWorldPos(new Vector2(Screen.width / 2, mBackgroundLowerEdgeScreenPosY), rBackgrandLowerEdgePosY.z) - rBackgrandLowerEdgePosY;
+			Vector3 rOffsetPoint = mMainController.GetWorldPos(new Vector2(Screen.width / 2, mBackgroundLowerEdgeScreenPosY), rBackgroundLowerEdgePos.z) - rBackgroundLowerEdgePos;
 			rOffsetPoint.x = 0;
 			rOffsetPoint.z = 0;
 			
@@ -1233,13 +1233,13 @@ public class DressSceneManager : GameSceneManager
 		}
 		else
 		{
-			bool rIsVerifyed = true;
+			bool rIsVerified = true;
 #if USE_FIND_BUG
 #else
-			rIsVerifyed = false;
-			yield return StartCoroutine(rPluginManager.ShowParentalGate((bool pIsverified) => { rIsVerifyed = pIsverified; }));
+			rIsVerified = false;
+			yield return StartCoroutine(rPluginManager.ShowParentalGate((bool pIsVerified) => { rIsVerified = pIsVerified; }));
 #endif
-			if (rIsVerifyed)
+			if (rIsVerified)
 			{
 				if (!mMainController.StoreProductInfoIsUpdated)
 				{
@@ -1350,13 +1350,13 @@ public class DressSceneManager : GameSceneManager
 	{
 		mPlayStatus = PlayStatus.DressVerifyParentalGate;
 		
-		bool rIsVerifyed = true;
+		bool rIsVerified = true;
 #if USE_FIND_BUG
 #else
-		rIsVerifyed = false;
-		yield return StartCoroutine(GamePluginManager.ShareManager.ShowParentalGate((bool pIsverified) => { rIsVerifyed = pIsverified; }));
+		rIsVerified = false;
+		yield return StartCoroutine(GamePluginManager.ShareManager.ShowParentalGate((bool pIsVerified) => { rIsVerified = pIsVerified; }));
 #endif
-		if (rIsVerifyed)
+		if (rIsVerified)
 		{
 			switch (pInfoButtonId)
 			{

@@ -33,13 +33,13 @@ public class GameAnimationPlayer : MonoBehaviour {
     /// Only stages the new lists; SwitchAnimation applies them. If no available name resolves, the
     /// current available list is kept. The additive list is always replaced, so null clears it.
     /// </summary>
-    public void UpdateAnimations(List<string> pAvailableAnimaNames, List<string> pAdditiveAnimNames)
+    public void UpdateAnimations(List<string> pAvailableAnimNames, List<string> pAdditiveAnimNames)
     {
         mNextAvailableAnimStates = null;
 
-        if (pAvailableAnimaNames != null)
+        if (pAvailableAnimNames != null)
         {
-            foreach (string animName in pAvailableAnimaNames)
+            foreach (string animName in pAvailableAnimNames)
             {
                 AnimationState nextAnimState = animation[animName];
                 if (nextAnimState != null)

@@ -153,12 +153,12 @@ public class ImagePhotoSceneManager : GameSceneManager
                     Vector2 pAnchorScreenPos = Vector2.zero;
                     if (mUiDressHudPhotoAlbumButton != null)
                     {
-                        Camera pCurentCamera = NGUITools.FindCameraForLayer(mUiDressHudPhotoAlbumButton.gameObject.layer);
-                        if (pCurentCamera != null)
+                        Camera pCurrentCamera = NGUITools.FindCameraForLayer(mUiDressHudPhotoAlbumButton.gameObject.layer);
+                        if (pCurrentCamera != null)
                         {
                             // The picker is anchored at the album button's screen position, or at
                             // the screen origin when no button or camera is found.
-                            pAnchorScreenPos = pCurentCamera.WorldToScreenPoint(mUiDressHudPhotoAlbumButton.transform.position);
+                            pAnchorScreenPos = pCurrentCamera.WorldToScreenPoint(mUiDressHudPhotoAlbumButton.transform.position);
                         }
                     }
                     StartCoroutine(GamePluginManager.ShareManager.PhotoAlbumPickImage(pAnchorScreenPos, BackgroundPickedFromPhotoAlbum));
@@ -283,7 +283,7 @@ public class ImagePhotoSceneManager : GameSceneManager
             return;
         }
 
-        // A two-finger drag during a pinch is ignored for the same reason.
+        // A two-finger drag during a pinch is ignored, so rotation and scaling never run at the same time.
         if (mCharacterRootIsScaling)
         {
             return;
@@ -930,18 +930,18 @@ public class ImagePhotoSceneManager : GameSceneManager
         // front and takes the previous asset.
         while (pPosition.x > mLastBackgroundLimitPosX)
         {
-            LinkedListNode<SceneBackground> pLsatSceneBackgroundNode = mShowedBackgrounds.Last;
+            LinkedListNode<SceneBackground> pLastSceneBackgroundNode = mShowedBackgrounds.Last;
             mShowedBackgrounds.RemoveLast();
 
-            SceneBackground pFirstSceneBackground = (mShowedBackgrounds.First != null) ? mShowedBackgrounds.First.Value : pLsatSceneBackgroundNode.Value;
+            SceneBackground pFirstSceneBackground = (mShowedBackgrounds.First != null) ? mShowedBackgrounds.First.Value : pLastSceneBackgroundNode.Value;
             Vector3 pFirstPosition = pFirstSceneBackground.UiBackground.transform.position;
             pFirstPosition.x -= mBackgroundSpacingX;
 
-            pLsatSceneBackgroundNode.Value.SwitchLinkedAssetDataNode(GetPrevAssetDataNode(pFirstSceneBackground.LinkedAssetDataNode));
+            pLastSceneBackgroundNode.Value.SwitchLinkedAssetDataNode(GetPrevAssetDataNode(pFirstSceneBackground.LinkedAssetDataNode));
 
-            pLsatSceneBackgroundNode.Value.UiBackground.transform.position = pFirstPosition;
+            pLastSceneBackgroundNode.Value.UiBackground.transform.position = pFirstPosition;
 
-            mShowedBackgrounds.AddFirst(pLsatSceneBackgroundNode);
+            mShowedBackgrounds.AddFirst(pLastSceneBackgroundNode);
 
             if (mCurrBackgroundNode.Previous != null)
             {

@@ -29,9 +29,8 @@ public class SceneBackground
         AssetRefData assetData = mLinkedAssetDataNode.Value;
         if ( assetData != null )
         {
-            // The bundle type is tested before TextureRefData, so a class that is both gets the
-            // bundle release. This order matches UpdateBackgroundTexture, so each Use call is
-            // paired with the matching Unuse.
+            // This order matches UpdateBackgroundTexture, so each Use call is paired with the
+            // matching Unuse.
             if ( assetData is DressBackgroundBundleRefData )
             {
                 DressBackgroundBundleRefData assetDataBundle = (DressBackgroundBundleRefData)assetData;

@@ -22,7 +22,7 @@ public class SplashSceneManager : GameSceneManager
 		UITexture tSplash = mUiSplash.MaskUiTexture;
 		if (tSplash != null)
 		{
-			tSplash.mainTexture = null;;
+			tSplash.mainTexture = null;
 		}
 		
 		if (mSplashTexture != null)
@@ -44,7 +44,7 @@ public class SplashSceneManager : GameSceneManager
 		mLoadingBar = uiPanelLoadingBar.GetComponent<UILoadingBar>();
 		mLoadingBar.BarValue = 0.0f;
 		
-		// Get the splash (background) texture bar component.
+		// Get the splash (background) screen mask component.
 		mUiSplash = uiPanelLoadingBar.transform.parent.GetComponentInChildren<UIScreenMask>();
 		
 		UITexture tSplash = mUiSplash.MaskUiTexture;
@@ -54,7 +54,7 @@ public class SplashSceneManager : GameSceneManager
 			// load its own image.
 			mSplashTexture = (Resources.Load(Localization.Localize("game_splash"), typeof(Texture2D)) as Texture2D);
 			
-			tSplash.mainTexture = mSplashTexture;;
+			tSplash.mainTexture = mSplashTexture;
 			tSplash.MakePixelPerfect();
 			
 			tSplash.material.color = Color.white;
