@@ -28,10 +28,10 @@ public class InvAttachmentPoint : MonoBehaviour
 
             if (mPrefab != null)
             {
-                Transform how = transform;
-                mChild = Instantiate(mPrefab, how.position, how.rotation) as GameObject;
+                Transform pointTrans = transform;
+                mChild = Instantiate(mPrefab, pointTrans.position, pointTrans.rotation) as GameObject;
                 Transform t = mChild.transform;
-                t.parent = how;
+                t.parent = pointTrans;
                 // Local values are reset after parenting so the child sits exactly on this point,
                 // unrotated and at unit scale.
                 t.localPosition = Vector3.zero;

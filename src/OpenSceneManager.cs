@@ -268,9 +268,8 @@ public class OpenSceneManager : GameSceneManager
 	}
 	
 	/// <summary>
-	/// Eases the background.
+	/// Fades the content panels in or out, leaving out the panel that holds the screen background.
 	/// </summary>
-	/// <returns>The background.</returns>
 	/// <param name='pDuration'>
 	/// P duration.
 	/// </param>

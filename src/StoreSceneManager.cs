@@ -253,17 +253,17 @@ public class StoreSceneManager : GameSceneManager
 			// "007 StoreProduct - ..." .
 			subObject.name = string.Format("{0:D3}", j) + " StoreProduct - " + pStoreProductDatas[j].bundleId;
 			
-			UIDressStoreProductItem ci = subObject.GetComponent<UIDressStoreProductItem>();
-			ci.onDressItemClicked += this.OnDressStoreProductItemClicked;
-			ci.onDressItemPressed += this.OnDressStoreProductItemPressed;
+			UIDressStoreProductItem productItem = subObject.GetComponent<UIDressStoreProductItem>();
+			productItem.onDressItemClicked += this.OnDressStoreProductItemClicked;
+			productItem.onDressItemPressed += this.OnDressStoreProductItemPressed;
 			
-			ci.StoreProductUiAtlas = pItemUiAtlas;
-			ci.StoreProductData = pStoreProductDatas[j];
+			productItem.StoreProductUiAtlas = pItemUiAtlas;
+			productItem.StoreProductData = pStoreProductDatas[j];
 			// Depth rises with index from 100 so later tiles draw above earlier ones, and above
 			// depths below 100.
-			ci.Depth = 100 + j;
+			productItem.Depth = 100 + j;
 			
-			UIButtonSound itemSound = ci.GetComponent<UIButtonSound>();
+			UIButtonSound itemSound = productItem.GetComponent<UIButtonSound>();
 			if (itemSound != null)
 			{
 				itemSound.enabled = musicIsOn;
