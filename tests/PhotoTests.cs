@@ -86,7 +86,7 @@ public class PhotoTests
 	}
 
 	[Fact]
-	public void Job10_CameraPhotoSwitchPoseEffectGesturesShootAndBack()
+	public void CameraPhotoSwitchPoseEffectGesturesShootAndBack()
 	{
 		string output = GameRun.Start(ToCamera
 			+ "show Scene_Background_Root;click Photo_SwitchCamera;wait 3;show Scene_Background_Root;"
@@ -123,7 +123,7 @@ public class PhotoTests
 	}
 
 	[Fact]
-	public void Job11_ImagePhotoScrollsRoundTakesAnAlbumImageShootsAndGoesBack()
+	public void ImagePhotoScrollsRoundTakesAnAlbumImageShootsAndGoesBack()
 	{
 		string data = GameRun.NewDataFolder();
 		string picked = Path.Combine(data, "picked.png");
@@ -156,7 +156,7 @@ public class PhotoTests
 	}
 
 	[Fact]
-	public void Job12_PreviewSharesToAlbumMailContestFacebookAndCloses()
+	public void PreviewSharesToAlbumMailContestFacebookAndCloses()
 	{
 		string data = GameRun.NewDataFolder();
 		string output = GameRun.Start(ToCamera + "click Photo_Shoot;wait 2;list;"
